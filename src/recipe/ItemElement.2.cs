@@ -1,0 +1,68 @@
+using System;
+
+namespace EHealthConnector.recipe
+{
+    /// <summary>
+    /// One prescribed item; the Periodicity, Regime and Duration fields together describe the
+    /// dosage schedule.
+    /// </summary>
+    [System.Runtime.InteropServices.ComVisible(true)]
+    [System.Runtime.InteropServices.Guid("B0525377-A35E-4070-B643-D1D59C78B8A5")]
+    [System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsDual)]
+    public interface IItemElement
+    {
+        Items ItemType { get; set; }
+        String IntendedName { get; set; }
+        String IntendedCode { get; set; }
+        String Magistral { get; set; }
+        String Lang { get; set; }
+        DateTime BeginDate { get; set; }
+        DateTime EndDate { get; set; }
+        /// <summary>
+        /// Number of units given by EenheidDuration; with DAG, a value of 14 means 14 days, and
+        /// with WEEK, 2 means 2 weeks.
+        /// </summary>
+        uint Duration { get; set; }
+        Duration EenheidDuration { get; set; }
+        Periodicity Periodicity { get; set; }
+        String Posology { get; set; }
+        /// <summary>
+        /// Detailed intake moments; each element picks its own way of naming the day through
+        /// Regimeelementmethod.
+        /// </summary>
+        RegimeElement[] Regime { get; set; }
+        String Instructionforpatient { get; set; }
+        Temporality Temporality { get; set; }
+        DrugRoute Drugroute { get; set; }
+        DateTime DeliveryDate { get; set; }
+        String ProductId { get; set; }
+    }
+
+    /// <summary>
+    /// One intake moment with its day, time, amount and unit.
+    /// </summary>
+    [System.Runtime.InteropServices.ComVisible(true)]
+    [System.Runtime.InteropServices.Guid("403C5B7D-1177-4734-A4A1-23DAE8F565D9")]
+    [System.Runtime.InteropServices.InterfaceType(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsDual)]
+    public interface IRegimeElement
+    {
+        /// <summary>
+        /// Selects which day field applies: Weekdag, Wanneer or DagNummer, or none.
+        /// </summary>
+        RegimeElementMethod Regimeelementmethod { get; set; }
+        Weekdagen Weekdag { get; set; }
+        uint DagNummer { get; set; }
+        DateTime Wanneer { get; set; }
+        /// <summary>
+        /// Selects whether Hoelaat or Dagperiod gives the time of day.
+        /// </summary>
+        DayTimeMethod Daytimemethod { get; set; }
+        DateTime Hoelaat { get; set; }
+        Dayperiods Dagperiod { get; set; }
+        AdministrationUnit Administrationunit { get; set; }
+        /// <summary>
+        /// Amount per intake in Administrationunit, e.g. 0.5 with AU_TABLET is half a tablet.
+        /// </summary>
+        double Hoeveelheid { get; set; }
+    }
+}
