@@ -1,7 +1,6 @@
 using be.fgov.ehealth.standards.kmehr.cd.v1;
 using be.fgov.ehealth.standards.kmehr.id.v1;
 using be.fgov.ehealth.standards.kmehr.schema.v1;
-using be.fgov.ehealth.standards.kmehr.tf.v1;
 using EHealthConnector.eAttest.TransferObjects;
 
 using EHealthConnector.Common;

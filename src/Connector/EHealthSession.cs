@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 using EHealthConnector.Common;
-using EHealthConnector.Connector.v1;
 using be.ehealth.technicalconnector.config;
 using be.ehealth.technicalconnector.exception;
 using be.ehealth.technicalconnector.service.sts;

@@ -4,7 +4,6 @@ using NLog;
 
 using EHealthConnector.Connector;
 
-using be.ehealth.technicalconnector.handler;
 using be.ehealth.technicalconnector.config;
 
 using System.Runtime.CompilerServices;
