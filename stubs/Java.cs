@@ -27,6 +27,7 @@ namespace java.lang
     {
         private readonly string _name, _value;
         protected Enum(string aName, string aValue) { _name = aName; _value = aValue; }
+        protected Enum(string aValue) : this(aValue.ToUpperInvariant().Replace('-', '_').Replace('.', '_'), aValue) { }
         public string name() => _name;
         public string value() => _value;
         public override string ToString() => _name;
@@ -152,5 +153,15 @@ namespace javax.xml.ws.soap
     public class SOAPFaultException : java.lang.Exception
     {
         public SOAPFaultException(string aMessage) : base(aMessage) { }
+    }
+}
+
+namespace java.math
+{
+    public class BigDecimal
+    {
+        private readonly decimal _value;
+        public BigDecimal(string aValue) { _value = decimal.Parse(aValue, global::System.Globalization.CultureInfo.InvariantCulture); }
+        public override string ToString() => _value.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -5,30 +5,33 @@ using System.Xml.Serialization;
 namespace be.fgov.ehealth.standards.kmehr
 {
     /// <summary>A KMEHR code or id: scheme S, SV and SL as attributes, the value as text.</summary>
-    public abstract class KmehrCode<TScheme>
+    public abstract class KmehrCode<TScheme, TValue>
     {
         [XmlAttribute] public TScheme S { get; set; }
         [XmlAttribute] public string SV { get; set; }
         [XmlAttribute] public string SL { get; set; }
-        [XmlText] public string Value { get; set; }
+        [XmlText] public TValue Value { get; set; }
         public TScheme getS() => S;
         public void setS(TScheme aS) => S = aS;
         public string getSV() => SV;
         public void setSV(string aSV) => SV = aSV;
         public string getSL() => SL;
         public void setSL(string aSL) => SL = aSL;
-        public string getValue() => Value;
-        public void setValue(string aValue) => Value = aValue;
+        public TValue getValue() => Value;
+        public void setValue(TValue aValue) => Value = aValue;
     }
+
+    /// <summary>The usual case: a code list class as scheme and a plain text value.</summary>
+    public abstract class KmehrCode<TScheme> : KmehrCode<TScheme, string> { }
 }
 
 namespace be.fgov.ehealth.standards.kmehr.id.v1
 {
     public class IDPATIENTschemes : java.lang.Enum
     {
-        private IDPATIENTschemes(string aName, string aValue) : base(aName, aValue) { }
-        public static readonly IDPATIENTschemes INSS = new IDPATIENTschemes("INSS", "INSS");
-        public static readonly IDPATIENTschemes EID_CARDNO = new IDPATIENTschemes("EID_CARDNO", "EID-CARDNO");
+        private IDPATIENTschemes(string aValue) : base(aValue) { }
+        public static readonly IDPATIENTschemes INSS = new("INSS");
+        public static readonly IDPATIENTschemes EID_CARDNO = new("EID-CARDNO");
     }
 
     public class IDPATIENT : KmehrCode<IDPATIENTschemes> { }
@@ -38,21 +41,19 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
 {
     public class CDSEXvalues : java.lang.Enum
     {
-        private CDSEXvalues(string aName, string aValue) : base(aName, aValue) { }
-        public static readonly CDSEXvalues FEMALE = new CDSEXvalues("FEMALE", "female");
-        public static readonly CDSEXvalues MALE = new CDSEXvalues("MALE", "male");
-        public static readonly CDSEXvalues CHANGED = new CDSEXvalues("CHANGED", "changed");
-        public static readonly CDSEXvalues UNDEFINED = new CDSEXvalues("UNDEFINED", "undefined");
-        public static readonly CDSEXvalues UNKNOWN = new CDSEXvalues("UNKNOWN", "unknown");
+        private CDSEXvalues(string aValue) : base(aValue) { }
+        public static readonly CDSEXvalues FEMALE = new("female");
+        public static readonly CDSEXvalues MALE = new("male");
+        public static readonly CDSEXvalues CHANGED = new("changed");
+        public static readonly CDSEXvalues UNDEFINED = new("undefined");
+        public static readonly CDSEXvalues UNKNOWN = new("unknown");
     }
 }
 
 namespace be.fgov.ehealth.standards.kmehr.schema.v1
 {
     [XmlRoot("kmehrmessage")]
-    public class Kmehrmessage
+    public partial class Kmehrmessage
     {
-        public java.util.List Folders { get; } = new java.util.ArrayList();
-        public java.util.List getFolders() => Folders;
     }
 }
