@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using EHealthConnector.Connector;
+using EHealthConnector.Insurability;
 
 namespace ObsaNor
 {
@@ -42,6 +43,24 @@ namespace ObsaNor
             Console.WriteLine("Session valid until " + session.EndTime);
             Console.WriteLine("Keystore certificate expires " + engine.GetExpireTimeFromCertificaat(
                 Path.Combine(Path.GetTempPath(), "ObsaNor", "work", "P12", session.KeyFileName), session.HolderOfKeyPassword));
+
+            var byInss = new GenericInsurability();
+            byInss.GetInsurability("64091512754", ERequestType.RT_INFORMATION, EContactType.CT_AMBULATORY_CARE, new DateTime(2024, 1, 1), new DateTime(2024, 12, 31));
+            PrintInsurability(byInss);
+            var byMutuality = new GenericInsurability();
+            byMutuality.GetInsurability("216", "5530611", ERequestType.RT_INVOICING, EContactType.CT_OTHER, new DateTime(2021, 1, 1), new DateTime(2024, 12, 31));
+            PrintInsurability(byMutuality);
+        }
+
+        private static void PrintInsurability(GenericInsurability aIns)
+        {
+            Console.WriteLine($"{aIns.FirstName} {aIns.LastName}, born {aIns.Birthday:yyyy-MM-dd}, {aIns.Sex}, INSS {aIns.InssPatient}, " +
+                $"mutuality {aIns.RequestMutuality} nr {aIns.RequestRegNrWithMut}, truncated {aIns.IsTruncated}, hospital {aIns.Hospital}");
+            foreach (var item in aIns.InsItemList)
+                Console.WriteLine($"  period {item.PeriodStart:yyyy-MM-dd} - {item.PeriodEnd:yyyy-MM-dd} mutuality {item.Mutuality} CT {item.Ct1}/{item.Ct2}");
+            Console.WriteLine("  general situation " + aIns.GenSituation.Event);
+            foreach (var transfer in aIns.GenSituation.TransferList ?? new Transfer[0])
+                Console.WriteLine($"  transfer {transfer.Direction} {transfer.Vi} on {transfer.DateTransfer:yyyy-MM-dd}");
         }
     }
 }

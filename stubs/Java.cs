@@ -33,6 +33,13 @@ namespace java.lang
         public override string ToString() => _name;
     }
 
+    public class Boolean
+    {
+        private readonly bool _value;
+        public Boolean(bool aValue) { _value = aValue; }
+        public bool booleanValue() => _value;
+    }
+
     public static class System
     {
         private static readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
@@ -122,6 +129,7 @@ namespace org.joda.time
         public int getMillisOfSecond() => _value.Millisecond;
         public long getMillis() => _value.ToUnixTimeMilliseconds();
         public override string ToString() => _value.ToString("yyyy-MM-dd'T'HH:mm:ss.fffzzz");
+        public string toString() => ToString();
     }
 
     public class LocalDate
