@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using EHealthConnector.Common;
 using EHealthConnector.Connector;
+using EHealthConnector.recipe;
 
 namespace ObsaNor
 {
@@ -42,6 +44,49 @@ namespace ObsaNor
             Console.WriteLine("Session valid until " + session.EndTime);
             Console.WriteLine("Keystore certificate expires " + engine.GetExpireTimeFromCertificaat(
                 Path.Combine(Path.GetTempPath(), "ObsaNor", "work", "P12", session.KeyFileName), session.HolderOfKeyPassword));
+            Prescription();
+        }
+
+        /// <summary>A prescription with two items: a medicinal product with posology text, a substance taken twice a day.</summary>
+        public static XmlAllData PrescriptionData() => new XmlAllData
+        {
+            Nihii = "10012345001", VoornaamArts = "Jan", AchternaamArts = "Peeters", TelefoonArts = "3250123456",
+            ZipArts = "3000", CityArts = "Leuven", StreetArts = "Bondgenotenlaan 1",
+            PatientId = "72070539942", VoornaamPatient = "Els", AchternaamPatient = "Maes", BirthDay = new DateTime(1972, 7, 5),
+            Sex = Sexe.FEMALE, ExpirationDate = DateTime.Today.AddMonths(3), SamId = "2024-03-01", PrescriptionType = "P0",
+            ItemLijst = new[]
+            {
+                new ItemElement { ItemType = Items.MEDICINALPRODUC, IntendedName = "Dafalgan 500 mg", IntendedCode = "1234567",
+                    ProductId = "SAM-4711", BeginDate = DateTime.Today, Posology = "3 x per dag 1 tablet", Periodicity = Periodicity.NONE },
+                new ItemElement { ItemType = Items.SUBSTANCEPRODUC, IntendedName = "paracetamol", IntendedCode = "2002", BeginDate = DateTime.Today,
+                    Drugroute = DrugRoute.INNEMEN, Periodicity = Periodicity.PER_DAY, Temporality = Temporality.CHRONIC, Regime = new[]
+                    {
+                        new RegimeElement { Regimeelementmethod = RegimeElementMethod.NONE, Daytimemethod = DayTimeMethod.DAYTIME,
+                            Dagperiod = Dayperiods.MORNING, Hoeveelheid = 1, Administrationunit = AdministrationUnit.AU_TABLET },
+                        new RegimeElement { Regimeelementmethod = RegimeElementMethod.NONE, Daytimemethod = DayTimeMethod.TIJD,
+                            Hoelaat = DateTime.Today.AddHours(21), Hoeveelheid = 0.5, Administrationunit = AdministrationUnit.AU_TABLET }
+                    } }
+            }
+        };
+
+        private static void Prescription()
+        {
+            var recipe = new Recipe();
+            var data = PrescriptionData();
+            var rid = recipe.CreatePrescription(data);
+            Console.WriteLine("Prescription created: " + rid);
+            recipe.PrePrescription(data.PatientId);
+            Console.WriteLine("P0 and P1 prepared for " + data.PatientId);
+            recipe.RevokePrescription(rid, "wrong dose");
+            Console.WriteLine("Prescription " + rid + " revoked");
+            try
+            {
+                recipe.RevokePrescription(rid, "again");
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Revoking again refused: " + e.Message);
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the connector's XML marshalling (ConnectorXmlUtils, MarshallerHelper): writes and reads the stand-in
 // schema classes by their public properties. Element names: [XmlRoot]/[XmlElement] when given, else the property
-// name in lower case (a list's entries take the [XmlElement] name, or the property name without its plural ending);
+// name in lower case (a list's entries take the [XmlElement] name, or the property name without its plural ending;
+// a list of several kinds has one [XmlElement] per kind, with its Type);
 // [XmlAttribute] and [XmlText] properties are attributes and text; Java enums are written by value(); a Joda date
 // with [XmlElement(DataType = "date")] or "time" keeps only that part of its ISO text.
 using System;
@@ -67,9 +68,13 @@ namespace be.ehealth.technicalconnector.utils
     {
         public static string RootName(Type aType) => aType.GetCustomAttribute<XmlRootAttribute>()?.ElementName ?? aType.Name;
 
-        private static string ElementName(PropertyInfo aProperty, bool aList)
+        /// <summary>The [XmlElement] naming a value; a list of several kinds has one per kind, picked by the entry's Type.</summary>
+        private static XmlElementAttribute Named(PropertyInfo aProperty, object aValue) =>
+            aProperty.GetCustomAttributes<XmlElementAttribute>().OrderBy(a => a.Type == null || a.Type.IsInstanceOfType(aValue) ? 0 : 1).FirstOrDefault();
+
+        private static string ElementName(PropertyInfo aProperty, bool aList, XmlElementAttribute aNamed)
         {
-            var given = aProperty.GetCustomAttribute<XmlElementAttribute>()?.ElementName;
+            var given = aNamed?.ElementName;
             if (!string.IsNullOrEmpty(given))
                 return given;
             var name = aProperty.Name.ToLowerInvariant();
@@ -100,16 +105,14 @@ namespace be.ehealth.technicalconnector.utils
                     element.SetAttribute(string.IsNullOrEmpty(attribute.AttributeName) ? property.Name : attribute.AttributeName, Text(value));
                 else if (property.GetCustomAttribute<XmlTextAttribute>() != null)
                     element.AppendChild(aDoc.CreateTextNode(Text(value)));
-                else if (value is java.util.List list)
-                    foreach (var entry in list.toArray())
-                        element.AppendChild(Write(aDoc, ElementName(property, true), entry));
                 else
-                {
-                    var written = element.AppendChild(Write(aDoc, ElementName(property, false), value));
-                    var dataType = property.GetCustomAttribute<XmlElementAttribute>()?.DataType;
-                    if (dataType == "date" || dataType == "time")
-                        written.InnerText = dataType == "date" ? written.InnerText.Substring(0, 10) : written.InnerText.Substring(11, 8);
-                }
+                    foreach (var entry in value is java.util.List list ? list.toArray() : new[] { value })
+                    {
+                        var named = Named(property, entry);
+                        var written = element.AppendChild(Write(aDoc, ElementName(property, value is java.util.List, named), entry));
+                        if (named?.DataType == "date" || named?.DataType == "time")
+                            written.InnerText = named.DataType == "date" ? written.InnerText.Substring(0, 10) : written.InnerText.Substring(11, 8);
+                    }
             }
             return element;
         }
@@ -132,11 +135,12 @@ namespace be.ehealth.technicalconnector.utils
                 else if (typeof(java.util.List).IsAssignableFrom(property.PropertyType))
                 {
                     var list = (java.util.List)property.GetValue(result);
-                    var entryType = property.GetCustomAttribute<XmlElementAttribute>()?.Type ?? typeof(string);
-                    foreach (var child in aElement.ChildNodes.OfType<XmlElement>().Where(c => c.LocalName == ElementName(property, true)))
-                        list.add(Read(child, entryType));
+                    var choices = property.GetCustomAttributes<XmlElementAttribute>().DefaultIfEmpty(new XmlElementAttribute()).ToList();
+                    foreach (var child in aElement.ChildNodes.OfType<XmlElement>())
+                        if (choices.FirstOrDefault(a => ElementName(property, true, a) == child.LocalName) is XmlElementAttribute named)
+                            list.add(Read(child, named.Type ?? typeof(string)));
                 }
-                else if (aElement.ChildNodes.OfType<XmlElement>().FirstOrDefault(c => c.LocalName == ElementName(property, false)) is XmlElement child)
+                else if (aElement.ChildNodes.OfType<XmlElement>().FirstOrDefault(c => c.LocalName == ElementName(property, false, Named(property, null))) is XmlElement child)
                     property.SetValue(result, Read(child, property.PropertyType));
             }
             return result;

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using be.ehealth.technicalconnector.exception;
 using be.ehealth.technicalconnector.idgenerator;
-using be.fgov.ehealth.core.gmfauthentication.protocol.v1;
 using be.fgov.ehealth.standards.kmehr.cd.v1;
 using be.fgov.ehealth.standards.kmehr.dt.v1;
 using be.fgov.ehealth.standards.kmehr.id.v1;
@@ -451,6 +450,14 @@ namespace EHealthConnector.recipe
                 item.getContents().add(CreateContentSamProof(aItemelement.ProductId));
             }
             item.Beginmoment = CreateMomentType(aItemelement.BeginDate);
+            var conversion = new Conversion();
+            var route = conversion.GetDrugRouteString(aItemelement.Drugroute);
+            if (route.Length != 0)
+                item.Route = new RouteType { Cd = new CDDRUGROUTE { S = "CD-DRUG-ROUTE", SV = "1.0", Value = route } };
+            var periodicity = conversion.GetPeriodicityString(aItemelement.Periodicity);
+            if (periodicity.Length != 0)
+                item.Frequency = new FrequencyType { Periodicity = new PeriodicityType { Cd = new CDPERIODICITY { S = "CD-PERIODICITY", SV = "1.0", Value = periodicity } } };
+            item.Temporality = CreateTemporalityType(aItemelement.Temporality);
             // Non-empty posology text takes priority. The regime is used only when Posology is
             // null or empty, and a null regime leaves both unset.
             if ((aItemelement.Posology != null) && (aItemelement.Posology.Length != 0))
@@ -551,6 +558,27 @@ namespace EHealthConnector.recipe
         private Regimen CreateRegimenFromElementData(RegimeElement[] aRegimearray)
         {
             var regimen = new Regimen();
+            var conversion = new Conversion();
+            foreach (var element in aRegimearray)
+            {
+                if (element.Regimeelementmethod == RegimeElementMethod.WEEKDAG)
+                    regimen.getEntries().add(CreateWeekdayType(element.Weekdag));
+                else if (element.Regimeelementmethod == RegimeElementMethod.DAGNUMMER)
+                    regimen.getEntries().add(element.DagNummer);
+                else if (element.Regimeelementmethod == RegimeElementMethod.DATE)
+                    regimen.getEntries().add(new DateTime(element.Wanneer.Year, element.Wanneer.Month, element.Wanneer.Day, 0, 0, 0));
+                var daytime = new DaytimeType();
+                if (element.Daytimemethod == DayTimeMethod.TIJD)
+                    daytime.Time = new DateTime(new DateTimeOffset(System.DateTime.Today + element.Hoelaat.TimeOfDay));
+                else
+                    daytime.Dayperiod = new DayperiodType { Cd = new CDDAYPERIOD { S = "CD-DAYPERIOD", SV = "1.0", Value = conversion.GetDayperiods(element.Dagperiod) } };
+                regimen.getEntries().add(daytime);
+                regimen.getEntries().add(new QuantityType
+                {
+                    Decimal = new java.math.BigDecimal(((decimal)element.Hoeveelheid).ToString(System.Globalization.CultureInfo.InvariantCulture)),
+                    Unit = new AdministrationunitType { Cd = new CDADMINISTRATIONUNIT { S = "CD-ADMINISTRATIONUNIT", SV = "1.0", Value = conversion.GetAdministrationUnitString(element.Administrationunit) } }
+                });
+            }
             return regimen;
         }
 
