@@ -42,6 +42,24 @@ namespace ObsaNor
             Console.WriteLine("Session valid until " + session.EndTime);
             Console.WriteLine("Keystore certificate expires " + engine.GetExpireTimeFromCertificaat(
                 Path.Combine(Path.GetTempPath(), "ObsaNor", "work", "P12", session.KeyFileName), session.HolderOfKeyPassword));
+            TherLinkAndConsent();
+        }
+
+        /// <summary>Puts, gets and revokes a therapeutic link; gets and puts the patient's consent.</summary>
+        private static void TherLinkAndConsent()
+        {
+            var therLink = new EHealthConnector.TherLink.TherLink();
+            therLink.PutTherLink("", "71020203354", "Maes", "Els");
+            var link = therLink.GetTherLink("", "71020203354", "Maes", "Els");
+            Console.WriteLine("Therapeutic link: " + link.HasTherLink + " from " + link.StartDate + " to " + link.EndDate);
+            therLink.RevokeTherLink("", "71020203354", "Maes", "Els");
+            Console.WriteLine("After revoke: " + therLink.GetTherLink("", "71020203354", "Maes", "Els").HasTherLink);
+
+            var wsConsent = new EHealthConnector.WsConsent.WsConsent();
+            Console.WriteLine("Consent before put: " + wsConsent.GetPatientConsent("", "71020203354", "Maes", "Els").HasConsent);
+            wsConsent.PutPatientConsent("", "71020203354", "Maes", "Els");
+            var consent = wsConsent.GetPatientConsent("", "71020203354", "Maes", "Els");
+            Console.WriteLine("Consent: " + consent.HasConsent + " by " + consent.Author + " signed " + consent.SignDate);
         }
     }
 }

@@ -121,6 +121,7 @@ namespace org.joda.time
         public int getSecondOfMinute() => _value.Second;
         public int getMillisOfSecond() => _value.Millisecond;
         public long getMillis() => _value.ToUnixTimeMilliseconds();
+        public DateTime plusMonths(int aMonths) => new DateTime(_value.AddMonths(aMonths));
         public override string ToString() => _value.ToString("yyyy-MM-dd'T'HH:mm:ss.fffzzz");
     }
 

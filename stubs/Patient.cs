@@ -45,7 +45,7 @@ namespace be.fgov.ehealth.hubservices.core.v2
 {
     public class PatientIdType
     {
-        public java.util.List Ids { get; } = new java.util.ArrayList();
+        [System.Xml.Serialization.XmlElement("id", typeof(IDPATIENT))] public java.util.List Ids { get; } = new java.util.ArrayList();
         public java.util.List getIds() => Ids;
     }
 }
@@ -55,6 +55,9 @@ namespace be.ehealth.businessconnector.wsconsent.builders
     public static class RequestObjectBuilderFactory
     {
         public static PatientInfoBuilder getPatientInfoBuilder() => new PatientInfoBuilder();
+        public static RequestObjectBuilder getRequestObjectBuilder() => new RequestObjectBuilder();
+        public static AuthorBuilder getAuthorBuilder() => new AuthorBuilder();
+        public static ConsentBuilder getConsentBuilder() => new ConsentBuilder();
     }
 
     public class PatientInfoBuilder

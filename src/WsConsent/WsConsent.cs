@@ -4,7 +4,6 @@ using System.Linq;
 using EHealthConnector.Util.CardReader;
 using EHealthConnector.Util.Logging;
 using EHealthConnector.Util.TimeConversion;
-using IKVM.Runtime;
 using java.util;
 using be.ehealth.businessconnector.wsconsent.builders;
 using be.ehealth.businessconnector.wsconsent.session;
