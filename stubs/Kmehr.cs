@@ -55,6 +55,7 @@ namespace be.fgov.ehealth.standards.kmehr.id.v1
     {
         private IDHCPARTYschemes(string aValue) : base(aValue) { }
         public static readonly IDHCPARTYschemes ID_HCPARTY = new("ID-HCPARTY");
+        public static readonly IDHCPARTYschemes INSS = new("INSS");
     }
 
     public partial class IDHCPARTY : KmehrCode<IDHCPARTYschemes> { }
@@ -261,6 +262,28 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
     public partial class CDADMINISTRATIONUNIT : KmehrCode<string> { }
     public partial class CDDRUGROUTE : KmehrCode<string> { }
     public partial class CDPERIODICITY : KmehrCode<string> { }
+
+    public partial class CDCONSENTschemes : java.lang.Enum
+    {
+        private CDCONSENTschemes(string aValue) : base(aValue) { }
+        public static readonly CDCONSENTschemes CD_CONSENTTYPE = new("CD-CONSENTTYPE");
+    }
+
+    public partial class CDCONSENTvalues : java.lang.Enum
+    {
+        private CDCONSENTvalues(string aValue) : base(aValue) { }
+        public static readonly CDCONSENTvalues RETROSPECTIVE = new("retrospective");
+    }
+
+    public partial class CDCONSENT : KmehrCode<CDCONSENTschemes> { }
+
+    public partial class CDTHERAPEUTICLINKschemes : java.lang.Enum
+    {
+        private CDTHERAPEUTICLINKschemes(string aValue) : base(aValue) { }
+        public static readonly CDTHERAPEUTICLINKschemes CD_THERAPEUTICLINKTYPE = new("CD-THERAPEUTICLINKTYPE");
+    }
+
+    public partial class CDTHERAPEUTICLINK : KmehrCode<CDTHERAPEUTICLINKschemes> { }
 }
 
 namespace be.fgov.ehealth.standards.kmehr.dt.v1
@@ -269,6 +292,7 @@ namespace be.fgov.ehealth.standards.kmehr.dt.v1
     {
         [XmlAttribute] public string L { get; set; }
         [XmlText] public string Value { get; set; }
+        public string getValue() => Value;
     }
 }
 
@@ -349,6 +373,14 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public java.util.List getCds() => Cds;
         public java.util.List getAddresses() => Addresses;
         public java.util.List getTelecoms() => Telecoms;
+        public string getFirstname() => Firstname;
+        public string getFamilyname() => Familyname;
+    }
+
+    public partial class ErrorType
+    {
+        public dt.v1.TextType Description { get; set; }
+        public dt.v1.TextType getDescription() => Description;
     }
 
     public partial class TelecomType
