@@ -42,6 +42,16 @@ namespace ObsaNor
             Console.WriteLine("Session valid until " + session.EndTime);
             Console.WriteLine("Keystore certificate expires " + engine.GetExpireTimeFromCertificaat(
                 Path.Combine(Path.GetTempPath(), "ObsaNor", "work", "P12", session.KeyFileName), session.HolderOfKeyPassword));
+
+            var gmd = new EHealthConnector.gmd.GmdMyCareNet();
+            foreach (var patient in new[] { new EHealthConnector.gmd.GMDPatientInfo { Inss = "65030712121" },
+                new EHealthConnector.gmd.GMDPatientInfo { Mutuality = "501", RegNrWithMut = "40404040404", Sex = EHealthConnector.Common.Sexe.MALE } })
+            {
+                var doctor = gmd.ConsultGmf(patient, DateTime.Today);
+                Console.WriteLine("GMD holder of " + (patient.Inss ?? patient.Mutuality + "/" + patient.RegNrWithMut) + ": "
+                    + doctor.FirstName + " " + doctor.LastName + ", NIHII " + doctor.Nihii + ", " + doctor.Street + " "
+                    + doctor.Housenumber + ", " + doctor.Zip + " " + doctor.City);
+            }
         }
     }
 }

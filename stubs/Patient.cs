@@ -12,6 +12,13 @@ namespace be.ehealth.business.common.domain
         public string FirstName { get; private set; }
         public string Inss { get; private set; }
         public string Eid { get; private set; }
+        public string Mutuality { get; private set; }
+        public string RegNrWithMut { get; private set; }
+        public void setFirstName(string aName) => FirstName = aName;
+        public void setLastName(string aName) => FamilyName = aName;
+        public void setInss(string aInss) => Inss = aInss;
+        public void setMutuality(string aMutuality) => Mutuality = aMutuality;
+        public void setRegNrWithMut(string aRegNr) => RegNrWithMut = aRegNr;
 
         public class Builder
         {

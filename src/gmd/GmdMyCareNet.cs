@@ -28,15 +28,8 @@ using ItemCD = be.fgov.ehealth.standards.kmehr.cd.v1.CDITEM;
 using ItemCDSCHEMAS = be.fgov.ehealth.standards.kmehr.cd.v1.CDITEMschemes;
 using AddressCD = be.fgov.ehealth.standards.kmehr.cd.v1.CDADDRESS;
 using AddressCDSCHEMAS = be.fgov.ehealth.standards.kmehr.cd.v1.CDADDRESSschemes;
-using Filter = java.io.FilenameFilter;
-using File = java.io.File;
 using Kmehrmessage = be.fgov.ehealth.standards.kmehr.schema.v1.Kmehrmessage;
 using Folder = be.fgov.ehealth.standards.kmehr.schema.v1.FolderType;
-using FileWriter = java.io.FileWriter;
-using Files = java.nio.file.Files;
-using Paths = java.nio.file.Paths;
-using BufferedReader = java.io.BufferedReader;
-using InputStreamReader = java.io.InputStreamReader;
 using be.fgov.ehealth.globalmedicalfile.protocol.v1;
 using be.fgov.ehealth.standards.kmehr.cd.v1;
 using be.fgov.ehealth.standards.kmehr.schema.v1;
@@ -276,16 +269,16 @@ namespace EHealthConnector.gmd
         {
             if (aKmehrmessage != null)
             {
-                foreach (var folder in aKmehrmessage.getFolders().ToEnumerable())
+                foreach (var folder in aKmehrmessage.getFolders().ToEnumerable<Folder>())
                 {
-                    foreach (var item in folder.getTransactions().ToEnumerable())
+                    foreach (var item in folder.getTransactions().ToEnumerable<Transaction>())
                     {
                         // Despite the names, the middle loop walks the transactions and this loop
                         // walks the items inside each transaction.
-                        foreach (var transaction in item.getItem().ToEnumerable())
+                        foreach (var transaction in item.getItem().ToEnumerable<Item>())
                         {
                         
-                            foreach (var itemCd in transaction.getCds().ToEnumerable())
+                            foreach (var itemCd in transaction.getCds().ToEnumerable<ItemCD>())
                             {
                                 // IKVM exposes the Java enum constants as single instances, so
                                 // comparing references is enough to match the scheme. The value
@@ -297,7 +290,7 @@ namespace EHealthConnector.gmd
                                     // because the method returns inside this loop. Later contents
                                     // and items are never looked at.
                                     foreach (var content in transaction.getContents()
-                                        .ToEnumerable())
+                                        .ToEnumerable<Content>())
                                     {
                                         //de eerste hcParty is de huisarts
                                         HcParty hcParty = content.getHcparty();
@@ -306,7 +299,7 @@ namespace EHealthConnector.gmd
                                         doctor.LastName = content.getHcparty().getFamilyname();
                                         foreach (IDHCPARTY idhcparty in content
                                             .getHcparty().getIds()
-                                            .ToEnumerable())
+                                            .ToEnumerable<IDHCPARTY>())
                                         {
                                             // If the party carries several ID-HCPARTY ids, each
                                             // one overwrites Nihii, so the last one in the list is
@@ -356,14 +349,14 @@ namespace EHealthConnector.gmd
             Address address = null;
             // The first address is remembered as a fallback. A work-coded address returns at once,
             // even if it comes later in the list.
-            foreach (Address a in aHcParty.getAddresses().ToEnumerable())
+            foreach (Address a in aHcParty.getAddresses().ToEnumerable<Address>())
             {
                 if (ReferenceEquals(address, null))
                 {
                     address = a;
                 }
 
-                foreach (AddressCD cd in a.getCds().ToEnumerable())
+                foreach (AddressCD cd in a.getCds().ToEnumerable<AddressCD>())
                 { 
                     if (ReferenceEquals(cd.getS(), AddressCDSCHEMAS.CD_ADDRESS) && cd.getValue() == "work")
                     {
