@@ -48,6 +48,20 @@ namespace ObsaNor
             Insurability();
             Prescription();
             TherLinkAndConsent();
+            Gmd();
+        }
+
+        private static void Gmd()
+        {
+            var gmd = new EHealthConnector.gmd.GmdMyCareNet();
+            foreach (var patient in new[] { new EHealthConnector.gmd.GMDPatientInfo { Inss = "65030712121" },
+                new EHealthConnector.gmd.GMDPatientInfo { Mutuality = "501", RegNrWithMut = "40404040404", Sex = EHealthConnector.Common.Sexe.MALE } })
+            {
+                var doctor = gmd.ConsultGmf(patient, DateTime.Today);
+                Console.WriteLine("GMD holder of " + (patient.Inss ?? patient.Mutuality + "/" + patient.RegNrWithMut) + ": "
+                    + doctor.FirstName + " " + doctor.LastName + ", NIHII " + doctor.Nihii + ", " + doctor.Street + " "
+                    + doctor.Housenumber + ", " + doctor.Zip + " " + doctor.City);
+            }
         }
 
         private static void Insurability()

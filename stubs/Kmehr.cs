@@ -59,6 +59,14 @@ namespace be.fgov.ehealth.standards.kmehr.id.v1
     }
 
     public partial class IDHCPARTY : KmehrCode<IDHCPARTYschemes> { }
+
+    public partial class IDINSURANCEschemes : java.lang.Enum
+    {
+        private IDINSURANCEschemes(string aValue) : base(aValue) { }
+        public static readonly IDINSURANCEschemes ID_INSURANCE = new("ID-INSURANCE");
+    }
+
+    public partial class IDINSURANCE : KmehrCode<IDINSURANCEschemes> { }
 }
 
 namespace be.fgov.ehealth.standards.kmehr.cd.v1
@@ -142,6 +150,7 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
     {
         private CDTRANSACTIONschemes(string aValue) : base(aValue) { }
         public static readonly CDTRANSACTIONschemes CD_TRANSACTION = new("CD-TRANSACTION");
+        public static readonly CDTRANSACTIONschemes CD_TRANSACTION_MYCARENET = new("CD-TRANSACTION-MYCARENET");
     }
 
     public partial class CDTRANSACTIONvalues : java.lang.Enum
@@ -284,6 +293,11 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
     }
 
     public partial class CDTHERAPEUTICLINK : KmehrCode<CDTHERAPEUTICLINKschemes> { }
+
+    public partial class ObjectFactory
+    {
+        public CDTRANSACTION createCDTRANSACTION() => new CDTRANSACTION();
+    }
 }
 
 namespace be.fgov.ehealth.standards.kmehr.dt.v1
@@ -399,6 +413,12 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public string Street { get; set; }
         public string Housenumber { get; set; }
         public java.util.List getCds() => Cds;
+        public string Postboxnumber { get; set; }
+        public string getZip() => Zip;
+        public string getCity() => City;
+        public string getStreet() => Street;
+        public string getHousenumber() => Housenumber;
+        public string getPostboxnumber() => Postboxnumber;
     }
 
     public partial class CountryType
@@ -434,6 +454,7 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
     public partial class SexType
     {
         public CDSEX Cd { get; set; }
+        public void setCd(cd.v1.CDSEX aCd) => Cd = aCd;
     }
 
     public partial class TransactionType
@@ -450,6 +471,8 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public java.util.List getIds() => Ids;
         public java.util.List getCds() => Cds;
         public java.util.List getHeading() => Heading;
+        [XmlElement("item", typeof(ItemType))] public java.util.List Item { get; } = new java.util.ArrayList();
+        public java.util.List getItem() => Item;
     }
 
     public partial class HeadingType
@@ -487,6 +510,8 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public Substanceproduct Substanceproduct { get; set; }
         public CompoundprescriptionType Compoundprescription { get; set; }
         public java.util.List getCds() => Cds;
+        public HcpartyType Hcparty { get; set; }
+        public HcpartyType getHcparty() => Hcparty;
     }
 
     public partial class MedicinalProductType
@@ -577,6 +602,14 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
     public partial class RouteType
     {
         public CDDRUGROUTE Cd { get; set; }
+    }
+
+    public partial class MemberinsuranceType
+    {
+        public id.v1.IDINSURANCE Id { get; set; }
+        public string Membership { get; set; }
+        public void setId(id.v1.IDINSURANCE aId) => Id = aId;
+        public void setMembership(string aMembership) => Membership = aMembership;
     }
 }
 
