@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using EHealthConnector.Common;
 using EHealthConnector.Connector;
+using EHealthConnector.Sam;
 
 namespace ObsaNor
 {
@@ -42,6 +44,25 @@ namespace ObsaNor
             Console.WriteLine("Session valid until " + session.EndTime);
             Console.WriteLine("Keystore certificate expires " + engine.GetExpireTimeFromCertificaat(
                 Path.Combine(Path.GetTempPath(), "ObsaNor", "work", "P12", session.KeyFileName), session.HolderOfKeyPassword));
+            SearchDrugs();
+        }
+
+        /// <summary>Drug database (SAM v2): a product name in nl and in fr, an ingredient, a VMP code.</summary>
+        public static void SearchDrugs()
+        {
+            var sam = new SamV2();
+            foreach (var (language, name, type) in new[] { (BrasarenLanguage.LANG_NL, "augmentin", SamV2ResultType.PRODUCT),
+                (BrasarenLanguage.LANG_FR, "brufen", SamV2ResultType.PRODUCT), (BrasarenLanguage.LANG_NL, "paracetamol", SamV2ResultType.INGREDIENT) })
+            {
+                var found = sam.SearchByName(language, name, type);
+                Console.WriteLine($"SAM {found.SamId} {type} '{name}' ({language}): {found.Items.Length} row(s) {found.Error}");
+                foreach (SamV2ResultItem item in found.Items)
+                    Console.WriteLine($"  CNK {item.Cnk} {item.Name} | {item.Form} | {item.Ingredient} | {item.Count} | reimbursable {item.Reimbursable}, available {item.Available}, out of market {item.OutOfMarket}");
+            }
+            var vmp = sam.SearchVmp(BrasarenLanguage.LANG_FR, "2002");
+            Console.WriteLine($"SAM {vmp.SamId} VMP 2002: {vmp.Items.Length} row(s)");
+            foreach (SamV2VmpResultItem item in vmp.Items)
+                Console.WriteLine($"  {item.Name} | {item.Url} | {item.PosologyNote}");
         }
     }
 }
