@@ -4,6 +4,7 @@ using EHealthConnector.Common;
 using EHealthConnector.Connector;
 using EHealthConnector.Insurability;
 using EHealthConnector.recipe;
+using EHealthConnector.Sam;
 
 namespace ObsaNor
 {
@@ -49,6 +50,7 @@ namespace ObsaNor
             Prescription();
             TherLinkAndConsent();
             Gmd();
+            SearchDrugs();
         }
 
         private static void Gmd()
@@ -142,6 +144,24 @@ namespace ObsaNor
             wsConsent.PutPatientConsent("", "71020203354", "Maes", "Els");
             var consent = wsConsent.GetPatientConsent("", "71020203354", "Maes", "Els");
             Console.WriteLine("Consent: " + consent.HasConsent + " by " + consent.Author + " signed " + consent.SignDate);
+        }
+
+        /// <summary>Drug database (SAM v2): a product name in nl and in fr, an ingredient, a VMP code.</summary>
+        public static void SearchDrugs()
+        {
+            var sam = new SamV2();
+            foreach (var (language, name, type) in new[] { (BrasarenLanguage.LANG_NL, "augmentin", SamV2ResultType.PRODUCT),
+                (BrasarenLanguage.LANG_FR, "brufen", SamV2ResultType.PRODUCT), (BrasarenLanguage.LANG_NL, "paracetamol", SamV2ResultType.INGREDIENT) })
+            {
+                var found = sam.SearchByName(language, name, type);
+                Console.WriteLine($"SAM {found.SamId} {type} '{name}' ({language}): {found.Items.Length} row(s) {found.Error}");
+                foreach (SamV2ResultItem item in found.Items)
+                    Console.WriteLine($"  CNK {item.Cnk} {item.Name} | {item.Form} | {item.Ingredient} | {item.Count} | reimbursable {item.Reimbursable}, available {item.Available}, out of market {item.OutOfMarket}");
+            }
+            var vmp = sam.SearchVmp(BrasarenLanguage.LANG_FR, "2002");
+            Console.WriteLine($"SAM {vmp.SamId} VMP 2002: {vmp.Items.Length} row(s)");
+            foreach (SamV2VmpResultItem item in vmp.Items)
+                Console.WriteLine($"  {item.Name} | {item.Url} | {item.PosologyNote}");
         }
     }
 }

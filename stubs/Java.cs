@@ -40,6 +40,27 @@ namespace java.lang
         public bool booleanValue() => _value;
     }
 
+    public class Integer
+    {
+        private readonly int _value;
+        public Integer(int aValue) { _value = aValue; }
+        public int intValue() => _value;
+        public override string ToString() => _value.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>Parses a plain decimal integer (an optional sign and digits), else throws NumberFormatException.</summary>
+        public static Integer valueOf(string aText)
+        {
+            if (!int.TryParse(aText, global::System.Globalization.NumberStyles.AllowLeadingSign, global::System.Globalization.CultureInfo.InvariantCulture, out var value))
+                throw new NumberFormatException("For input string: \"" + aText + "\"");
+            return new Integer(value);
+        }
+    }
+
+    public class NumberFormatException : Exception
+    {
+        public NumberFormatException(string aMessage) : base(aMessage) { }
+    }
+
     public static class System
     {
         private static readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
@@ -128,6 +149,8 @@ namespace org.joda.time
         public int getSecondOfMinute() => _value.Second;
         public int getMillisOfSecond() => _value.Millisecond;
         public long getMillis() => _value.ToUnixTimeMilliseconds();
+        public bool isBeforeNow() => _value < global::System.DateTimeOffset.Now;
+        public bool isAfterNow() => _value > global::System.DateTimeOffset.Now;
         public DateTime plusMonths(int aMonths) => new DateTime(_value.AddMonths(aMonths));
         public override string ToString() => _value.ToString("yyyy-MM-dd'T'HH:mm:ss.fffzzz");
         public string toString() => ToString();
