@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using EHealthConnector.Connector;
+using EHealthConnector.invoicing;
 
 namespace ObsaNor
 {
@@ -42,6 +43,31 @@ namespace ObsaNor
             Console.WriteLine("Session valid until " + session.EndTime);
             Console.WriteLine("Keystore certificate expires " + engine.GetExpireTimeFromCertificaat(
                 Path.Combine(Path.GetTempPath(), "ObsaNor", "work", "P12", session.KeyFileName), session.HolderOfKeyPassword));
+            Invoicing();
+        }
+
+        /// <summary>Sends two invoice batches, receives and removes the answers, then cleans up a third batch.</summary>
+        private static void Invoicing()
+        {
+            var efact = new EFact();
+            Console.WriteLine("Sent " + efact.SendBestanden(new EFactInput { InputReference = "2024001", MutualiteitGroep = "300", Content920000 = "920000 header\n950000 invoice 1\n950000 invoice 2\n960000 footer" }));
+            Console.WriteLine("Sent " + efact.SendBestanden(new EFactInput { InputReference = "2024002", MutualiteitGroep = "500", Content920000 = "920000 header\n960000 footer" }));
+            var received = efact.ReceiveBestanden();
+            foreach (var bestand in received.BestandLijst)
+                Console.WriteLine("Message: " + bestand.Bestand);
+            foreach (var tack in received.ReferenceLijst)
+                Console.WriteLine("TAck for " + tack.Reference + ": " + tack.Response);
+            efact.RemoveMessage(new EFactRemove
+            {
+                BestandHashLijst = Array.ConvertAll(received.BestandLijst, b => (IEFactBestandHash)new EFactBestandHash { Hash = b.Hash }),
+                TackHashLijst = Array.ConvertAll(received.ReferenceLijst, t => (IEFactTackHash)new EFactTackHash { Hash = t.Hash })
+            });
+            received = efact.ReceiveBestanden();
+            Console.WriteLine("After removal: " + received.BestandLijst.Length + " messages, " + received.ReferenceLijst.Length + " TAcks");
+            Console.WriteLine("Sent " + efact.SendBestanden(new EFactInput { InputReference = "2024003", MutualiteitGroep = "100", Content920000 = "920000 header" }));
+            efact.Testje();
+            received = efact.ReceiveBestanden();
+            Console.WriteLine("After cleanup: " + received.BestandLijst.Length + " messages, " + received.ReferenceLijst.Length + " TAcks");
         }
     }
 }

@@ -33,6 +33,20 @@ namespace java.lang
         public override string ToString() => _name;
     }
 
+    public class Boolean
+    {
+        private readonly bool _value;
+        public Boolean(bool aValue) { _value = aValue; }
+        public bool booleanValue() => _value;
+    }
+
+    public class Integer
+    {
+        private readonly int _value;
+        public Integer(int aValue) { _value = aValue; }
+        public int intValue() => _value;
+    }
+
     public static class System
     {
         private static readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
