@@ -49,6 +49,22 @@ namespace ObsaNor
             Prescription();
             TherLinkAndConsent();
             Gmd();
+            MedicationScheme();
+        }
+
+        /// <summary>Gets a patient's medication scheme after a therapeutic link; for one without a link, without and with break-the-glass.</summary>
+        private static void MedicationScheme()
+        {
+            new EHealthConnector.TherLink.TherLink().PutTherLink("", "49031500117", "Claes", "Maria");
+            var medschema = new EHealthConnector.Medschema.MedicatieSchema();
+            var scheme = medschema.GetMedicatieSchemaAsPdf("", "49031500117", "Claes", "Maria", "24062", "");
+            Console.WriteLine("Medication scheme of 49031500117: " + Convert.FromBase64String(scheme.Base64Pdf).Length + " bytes of PDF");
+            foreach (var reason in new[] { "", "patient unconscious at emergency" })
+            {
+                var result = medschema.GetMedicatieSchemaAsPdf("", "52082000261", "Smets", "Luc", "24062", reason);
+                Console.WriteLine("Without link, reason '" + reason + "': status " + result.StatusCode + " " + result.ErrorDescription
+                    + ", PDF " + (result.Base64Pdf == null ? "none" : Convert.FromBase64String(result.Base64Pdf).Length + " bytes"));
+            }
         }
 
         private static void Gmd()

@@ -19,6 +19,8 @@ namespace be.ehealth.business.common.domain
         public void setInss(string aInss) => Inss = aInss;
         public void setMutuality(string aMutuality) => Mutuality = aMutuality;
         public void setRegNrWithMut(string aRegNr) => RegNrWithMut = aRegNr;
+        public string getInss() => Inss;
+        public string getEidCardNumber() => Eid;
 
         public class Builder
         {
