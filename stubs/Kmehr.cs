@@ -151,6 +151,7 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
         private CDTRANSACTIONschemes(string aValue) : base(aValue) { }
         public static readonly CDTRANSACTIONschemes CD_TRANSACTION = new("CD-TRANSACTION");
         public static readonly CDTRANSACTIONschemes CD_TRANSACTION_MYCARENET = new("CD-TRANSACTION-MYCARENET");
+        public static readonly CDTRANSACTIONschemes CD_HUBSERVICE = new("CD-HUBSERVICE");
     }
 
     public partial class CDTRANSACTIONvalues : java.lang.Enum
@@ -298,6 +299,8 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
     {
         public CDTRANSACTION createCDTRANSACTION() => new CDTRANSACTION();
     }
+
+    public partial class CDERROR : KmehrCode<string> { }
 }
 
 namespace be.fgov.ehealth.standards.kmehr.dt.v1
@@ -395,6 +398,8 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
     {
         public dt.v1.TextType Description { get; set; }
         public dt.v1.TextType getDescription() => Description;
+        [XmlElement("cd", typeof(cd.v1.CDERROR))] public java.util.List Cds { get; } = new java.util.ArrayList();
+        public java.util.List getCds() => Cds;
     }
 
     public partial class TelecomType
@@ -433,6 +438,8 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         [XmlElement("transaction", typeof(TransactionType))] public java.util.List Transactions { get; } = new java.util.ArrayList();
         public java.util.List getIds() => Ids;
         public java.util.List getTransactions() => Transactions;
+        [XmlElement("lnk", typeof(LnkType))] public java.util.List Lnks { get; } = new java.util.ArrayList();
+        public java.util.List getLnks() => Lnks;
     }
 
     public partial class PersonType
@@ -610,6 +617,12 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public string Membership { get; set; }
         public void setId(id.v1.IDINSURANCE aId) => Id = aId;
         public void setMembership(string aMembership) => Membership = aMembership;
+    }
+
+    public partial class LnkType
+    {
+        [XmlText] public byte[] Value { get; set; }
+        public byte[] getValue() => Value;
     }
 }
 
