@@ -49,6 +49,7 @@ namespace ObsaNor
             Prescription();
             TherLinkAndConsent();
             Gmd();
+            Tarification();
         }
 
         private static void Gmd()
@@ -62,6 +63,23 @@ namespace ObsaNor
                     + doctor.FirstName + " " + doctor.LastName + ", NIHII " + doctor.Nihii + ", " + doctor.Street + " "
                     + doctor.Housenumber + ", " + doctor.Zip + " " + doctor.City);
             }
+        }
+
+        /// <summary>Prices a consultation and a technical act for a known patient.</summary>
+        private static void Tarification()
+        {
+            var patient = new EHealthConnector.tarifering.ETarPatient
+            {
+                PatientId = 7, NissPatient = "71020203354", EncounterDateTime = DateTime.Today, ETarBehandelingsLijst = new[]
+                {
+                    new EHealthConnector.tarifering.ETarBehandeling { LongPointer = 1001, PrestatieId = 1, Nihdi = "101032", Datum = DateTime.Today },
+                    new EHealthConnector.tarifering.ETarBehandeling { LongPointer = 1002, PrestatieId = 2, Nihdi = "475075", Datum = DateTime.Today }
+                }
+            };
+            var tariff = new EHealthConnector.tarifering.Tarif().GetTarif(patient);
+            Console.WriteLine("Tariff " + tariff.KmehrVerzekeringId + " for " + patient.NissPatient);
+            foreach (var line in tariff.ETarPrestatieLijst)
+                Console.WriteLine($"  line {line.LongPointer}: {line.Nihdi} on {line.Datum:yyyy-MM-dd} fee {line.Fee} reimbursed {line.Reimbursement} patient {line.Patientfee}");
         }
 
         private static void Insurability()

@@ -24,7 +24,7 @@ namespace be.fgov.ehealth.messageservices.core.v1
         public void setSex(SexType aSex) => Sex = aSex;
     }
 
-    public class TransactionType
+    public partial class TransactionType
     {
         [XmlElement("cd", typeof(CDTRANSACTION))] public java.util.List Cds { get; } = new java.util.ArrayList();
         public org.joda.time.DateTime Begindate { get; set; }
@@ -45,7 +45,7 @@ namespace be.fgov.ehealth.messageservices.core.v1
         public void setTransaction(TransactionType aTransaction) => Transaction = aTransaction;
     }
 
-    public class RetrieveTransactionResponse
+    public partial class RetrieveTransactionResponse
     {
         [XmlElement("kmehrmessage")] public Kmehrmessage Kmehrmessage { get; set; }
         public Kmehrmessage getKmehrmessage() => Kmehrmessage;

@@ -131,6 +131,8 @@ namespace org.joda.time
         public DateTime plusMonths(int aMonths) => new DateTime(_value.AddMonths(aMonths));
         public override string ToString() => _value.ToString("yyyy-MM-dd'T'HH:mm:ss.fffzzz");
         public string toString() => ToString();
+        /// <summary>Joda pattern letters as in .NET, but Y for the year and S for fractions of a second.</summary>
+        public string toString(string aPattern) => _value.ToString(aPattern.Replace('Y', 'y').Replace('S', 'f'), global::System.Globalization.CultureInfo.InvariantCulture);
     }
 
     public class LocalDate
@@ -172,5 +174,6 @@ namespace java.math
         private readonly decimal _value;
         public BigDecimal(string aValue) { _value = decimal.Parse(aValue, global::System.Globalization.CultureInfo.InvariantCulture); }
         public override string ToString() => _value.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
+        public float floatValue() => (float)_value;
     }
 }

@@ -23,7 +23,6 @@ using org.w3c.dom;
 using be.fgov.ehealth.mycarenet.commons.protocol.v2;
 using Newtonsoft.Json;
 using System.IO;
-using org.joda.time.format;
 using JodaDateTime = org.joda.time.DateTime;
 using TransactionType = be.fgov.ehealth.messageservices.core.v1.TransactionType;
 using KmehrTransactionType = be.fgov.ehealth.standards.kmehr.schema.v1.TransactionType;
