@@ -186,6 +186,9 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
     {
         private CDITEMvalues(string aValue) : base(aValue) { }
         public static readonly CDITEMvalues MEDICATION = new("medication");
+        public static readonly CDITEMvalues CLAIM = new("claim");
+        public static readonly CDITEMvalues JUSTIFICATION = new("justification");
+        public static readonly CDITEMvalues ENCOUNTERDATETIME = new("encounterdatetime");
     }
 
     public partial class CDITEM : KmehrCode<CDITEMschemes> { }
@@ -194,6 +197,11 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
     {
         private CDCONTENTschemes(string aValue) : base(aValue) { }
         public static readonly CDCONTENTschemes LOCAL = new("LOCAL");
+        public static readonly CDCONTENTschemes CD_NIHDI = new("CD-NIHDI");
+        public static readonly CDCONTENTschemes CD_NIHDI_RELATEDSERVICE = new("CD-NIHDI-RELATEDSERVICE");
+        public static readonly CDCONTENTschemes CD_ISO_3950 = new("CD-ISO-3950");
+        public static readonly CDCONTENTschemes CD_MYCARENET_REFUSAL = new("CD-MYCARENET-REFUSAL");
+        public static readonly CDCONTENTschemes CD_MYCARENET_JUSTIFICATION = new("CD-MYCARENET-JUSTIFICATION");
     }
 
     public partial class CDCONTENT : KmehrCode<CDCONTENTschemes> { }
@@ -301,6 +309,14 @@ namespace be.fgov.ehealth.standards.kmehr.cd.v1
     }
 
     public partial class CDERROR : KmehrCode<string> { }
+
+    public partial class CDTRANSACTIONMYCARENETvalues : java.lang.Enum
+    {
+        private CDTRANSACTIONMYCARENETvalues(string aValue) : base(aValue) { }
+        public static readonly CDTRANSACTIONMYCARENETvalues TARIFF = new("tariff");
+    }
+
+    public partial class CDERRORMYCARENET : KmehrCode<string> { }
 }
 
 namespace be.fgov.ehealth.standards.kmehr.dt.v1
@@ -392,6 +408,8 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public java.util.List getTelecoms() => Telecoms;
         public string getFirstname() => Firstname;
         public string getFamilyname() => Familyname;
+        public void setFirstname(string aFirstname) => Firstname = aFirstname;
+        public void setFamilyname(string aFamilyname) => Familyname = aFamilyname;
     }
 
     public partial class ErrorType
@@ -508,6 +526,8 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public java.util.List getIds() => Ids;
         public java.util.List getCds() => Cds;
         public java.util.List getContents() => Contents;
+        public CostType Cost { get; set; }
+        public CostType getCost() => Cost;
     }
 
     public partial class ContentType
@@ -519,6 +539,11 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
         public java.util.List getCds() => Cds;
         public HcpartyType Hcparty { get; set; }
         public HcpartyType getHcparty() => Hcparty;
+        [XmlElement("id", typeof(IDKMEHR))] public java.util.List Ids { get; } = new java.util.ArrayList();
+        [XmlElement(DataType = "date")] public DateTime Date { get; set; }
+        public java.util.List getIds() => Ids;
+        public DateTime getDate() => Date;
+        public void setDate(DateTime aDate) => Date = aDate;
     }
 
     public partial class MedicinalProductType
@@ -623,6 +648,20 @@ namespace be.fgov.ehealth.standards.kmehr.schema.v1
     {
         [XmlText] public byte[] Value { get; set; }
         public byte[] getValue() => Value;
+    }
+
+    public partial class CostType
+    {
+        public java.math.BigDecimal Decimal { get; set; }
+        public java.math.BigDecimal getDecimal() => Decimal;
+    }
+
+    public partial class ErrorMyCarenetType
+    {
+        [XmlElement("cd", typeof(CDERRORMYCARENET))] public java.util.List Cds { get; } = new java.util.ArrayList();
+        public string Url { get; set; }
+        public java.util.List getCds() => Cds;
+        public string getUrl() => Url;
     }
 }
 
