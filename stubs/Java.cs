@@ -33,6 +33,11 @@ namespace java.lang
         public override string ToString() => _name;
     }
 
+    public abstract class Number
+    {
+        public abstract float floatValue();
+    }
+
     public static class System
     {
         private static readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
@@ -115,6 +120,7 @@ namespace org.joda.time
         public DateTime(global::System.DateTimeOffset aValue) { _value = aValue; }
         public int getYear() => _value.Year;
         public int getMonthOfYear() => _value.Month;
+        public Property monthOfYear() => new Property(_value.Month);
         public int getDayOfMonth() => _value.Day;
         public int getHourOfDay() => _value.Hour;
         public int getMinuteOfHour() => _value.Minute;
@@ -122,6 +128,14 @@ namespace org.joda.time
         public int getMillisOfSecond() => _value.Millisecond;
         public long getMillis() => _value.ToUnixTimeMilliseconds();
         public override string ToString() => _value.ToString("yyyy-MM-dd'T'HH:mm:ss.fffzzz");
+
+        /// <summary>One field of a date-time, as monthOfYear() gives it.</summary>
+        public class Property
+        {
+            private readonly int _value;
+            public Property(int aValue) { _value = aValue; }
+            public int get() => _value;
+        }
     }
 
     public class LocalDate
@@ -158,10 +172,11 @@ namespace javax.xml.ws.soap
 
 namespace java.math
 {
-    public class BigDecimal
+    public class BigDecimal : java.lang.Number
     {
         private readonly decimal _value;
         public BigDecimal(string aValue) { _value = decimal.Parse(aValue, global::System.Globalization.CultureInfo.InvariantCulture); }
+        public override float floatValue() => (float)_value;
         public override string ToString() => _value.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -371,8 +371,8 @@ namespace EHealthConnector.Connector {
 			setProperty("kmehr.attestv2.identifier.id.idhcparty.sv", "1.0");
 			setProperty("kmehr.attestv2.identifier.cd.cdhcparty.value", "${main.kmehr.quality}");
 			setProperty("kmehr.attestv2.identifier.cd.cdhcparty.sv", "1.14");
-			setProperty("kmehr.attestv2.identifier.firstname", "${ careprovider.firstname}");
-			setProperty("kmehr.attestv2.identifier.lastname", "${ careprovider.lastname}");
+			setProperty("kmehr.attestv2.identifier.firstname", "${careprovider.firstname}");
+			setProperty("kmehr.attestv2.identifier.lastname", "${careprovider.lastname}");
 		}
 
 		/// <summary>

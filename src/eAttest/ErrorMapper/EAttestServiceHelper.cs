@@ -40,7 +40,7 @@ namespace EHealthConnector.eAttest.ErrorMapper
 				CeCode      = int.Parse(((be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET) r.getCds().get(0)).getValue()),
 				Description = r.getDescription()?.getValue(),
 				TransactionIndex = FindTransactionIndex(errorNav),
-				TransactionType  = errorNav == null || FindCgd(errorNav) == null ? TransactionType.RequestCertificate : TransactionType.RequestInvoicing
+				TransactionType  = errorNav == null || FindCgd(errorNav) == null ? TransactionType.GENERAL : TransactionType.CGD
 			};
 
 			// Code stays 0 when no definition matches, so callers can treat 0 as "unmapped".

@@ -31,13 +31,10 @@ using EHealthConnector.eAttest.ErrorMapper;
 using EHealthConnector.eAttest.Services.Contracts;
 using EHealthConnector.eAttest.TransferObjects;
 using EHealthConnector.eAttest.TransferObjects.Contracts;
-using EHealthConnector.Messaging.Contracts;
-using EHealthConnector.Messaging.TransferObjects;
 using EHealthConnector.Util.Logging;
 using Newtonsoft.Json;
 using org.joda.time;
-using EHealthConnector.ConsultRegister.TransferObjects;
-using EHealthConnector.ConsultRegister.TransferObjects.Contracts;
+using TransactionType = be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.TransactionType;
 
 namespace EHealthConnector.eAttest.Services
 {
@@ -308,7 +305,7 @@ namespace EHealthConnector.eAttest.Services
             finally
             {
                 eAttestCancelResponse.RequestXml = ZipAndConvertToBase64(GetXml(_cancelAttestationRequest), "Request_" + _cancelTransactionResponse?.getResponse()?.getId()?.getValue() + ".xml");
-                eAttestCancelResponse.ResponseId = _sendTransactionResponse?.getResponse()?.getId()?.getValue();
+                eAttestCancelResponse.ResponseId = _cancelTransactionResponse?.getResponse()?.getId()?.getValue();
                 // The cancel response is passed as the first argument so only the cancel files are
                 // written.
                 LogToTempFolder(eAttestCancelResponse, null);
