@@ -61,6 +61,11 @@ namespace java.lang
         public NumberFormatException(string aMessage) : base(aMessage) { }
     }
 
+    public abstract class Number
+    {
+        public abstract float floatValue();
+    }
+
     public static class System
     {
         private static readonly Dictionary<string, string> _properties = new Dictionary<string, string>();
@@ -143,6 +148,7 @@ namespace org.joda.time
         public DateTime(global::System.DateTimeOffset aValue) { _value = aValue; }
         public int getYear() => _value.Year;
         public int getMonthOfYear() => _value.Month;
+        public Property monthOfYear() => new Property(_value.Month);
         public int getDayOfMonth() => _value.Day;
         public int getHourOfDay() => _value.Hour;
         public int getMinuteOfHour() => _value.Minute;
@@ -156,6 +162,14 @@ namespace org.joda.time
         public string toString() => ToString();
         /// <summary>Joda pattern letters as in .NET, but Y for the year and S for fractions of a second.</summary>
         public string toString(string aPattern) => _value.ToString(aPattern.Replace('Y', 'y').Replace('S', 'f'), global::System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>One field of a date-time, as monthOfYear() gives it.</summary>
+        public class Property
+        {
+            private readonly int _value;
+            public Property(int aValue) { _value = aValue; }
+            public int get() => _value;
+        }
     }
 
     public class LocalDate
@@ -192,11 +206,11 @@ namespace javax.xml.ws.soap
 
 namespace java.math
 {
-    public class BigDecimal
+    public class BigDecimal : java.lang.Number
     {
         private readonly decimal _value;
         public BigDecimal(string aValue) { _value = decimal.Parse(aValue, global::System.Globalization.CultureInfo.InvariantCulture); }
+        public override float floatValue() => (float)_value;
         public override string ToString() => _value.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
-        public float floatValue() => (float)_value;
     }
 }
