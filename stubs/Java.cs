@@ -30,7 +30,6 @@ namespace java.lang
         protected Enum(string aValue) : this(aValue.ToUpperInvariant().Replace('-', '_').Replace('.', '_'), aValue) { }
         public string name() => _name;
         public string value() => _value;
-        public override string ToString() => _name;
     }
 
     public class Boolean
@@ -45,7 +44,6 @@ namespace java.lang
         private readonly int _value;
         public Integer(int aValue) { _value = aValue; }
         public int intValue() => _value;
-        public override string ToString() => _value.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>Parses a plain decimal integer (an optional sign and digits), else throws NumberFormatException.</summary>
         public static Integer valueOf(string aText)
@@ -142,7 +140,6 @@ namespace org.joda.time
     {
         private readonly global::System.DateTimeOffset _value;
         public DateTime() : this(global::System.DateTimeOffset.Now) { }
-        public DateTime(long aMillis) : this(global::System.DateTimeOffset.FromUnixTimeMilliseconds(aMillis).ToLocalTime()) { }
         public DateTime(int aYear, int aMonth, int aDay, int aHour, int aMinute, int aSecond = 0, int aMillis = 0)
             : this(new global::System.DateTimeOffset(new global::System.DateTime(aYear, aMonth, aDay, aHour, aMinute, aSecond, aMillis, global::System.DateTimeKind.Local))) { }
         public DateTime(global::System.DateTimeOffset aValue) { _value = aValue; }
@@ -179,7 +176,6 @@ namespace org.joda.time
         public int getYear() => _value.Year;
         public int getMonthOfYear() => _value.Month;
         public int getDayOfMonth() => _value.Day;
-        public override string ToString() => _value.ToString("yyyy-MM-dd");
     }
 }
 

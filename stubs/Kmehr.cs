@@ -18,7 +18,6 @@ namespace be.fgov.ehealth.standards.kmehr
         [XmlText] public TValue Value { get; set; }
         public TScheme getS() => S;
         public void setS(TScheme aS) => S = aS;
-        public string getSV() => SV;
         public void setSV(string aSV) => SV = aSV;
         public string getSL() => SL;
         public void setSL(string aSL) => SL = aSL;

@@ -126,7 +126,6 @@ namespace be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1
         [XmlElement("cd", typeof(CDTRANSACTION))] public java.util.List Cds { get; } = new java.util.ArrayList();
         [XmlElement(DataType = "date")] public org.joda.time.DateTime Date { get; set; }
         [XmlElement(DataType = "time")] public org.joda.time.DateTime Time { get; set; }
-        public AuthorType Author { get; set; }
         public bool? Iscomplete { get; set; }
         public bool? Isvalidated { get; set; }
         [XmlElement("item", typeof(ItemType))] public java.util.List Items { get; } = new java.util.ArrayList();
