@@ -48,7 +48,6 @@ namespace be.ehealth.technicalconnector.service.sts.security
 {
     public interface Credential
     {
-        java.security.cert.X509Certificate getCertificate();
     }
 
     public class SAMLToken
