@@ -15,7 +15,6 @@ using be.ehealth.technicalconnector.config;
 using be.ehealth.technicalconnector.enumeration;
 using be.ehealth.technicalconnector.exception;
 using be.ehealth.technicalconnector.handler.domain;
-using be.ehealth.technicalconnector.idgenerator;
 using Newtonsoft.Json;
 
 namespace java.net

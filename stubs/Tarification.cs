@@ -1,17 +1,13 @@
 // Stand-in for the connector's tarification module, the MyCareNet commons it uses (commons core and protocol v2, domain,
 // blob builder, mapper) and the messageservices core v1 retrieve-transaction types; TarificationSessionService replaces
 // MyCareNet's tarification service.
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Serialization;
 using be.ehealth.business.mycarenetcommons.mapper;
 using be.ehealth.business.mycarenetdomaincommons.builders;
 using be.ehealth.business.mycarenetdomaincommons.domain;
 using be.ehealth.businessconnector.genins.service;
-using be.ehealth.technicalconnector.exception;
 using be.ehealth.technicalconnector.idgenerator;
 using be.ehealth.technicalconnector.utils;
 using be.fgov.ehealth.messageservices.core.v1;
@@ -22,7 +18,6 @@ using be.fgov.ehealth.standards.kmehr.cd.v1;
 using be.fgov.ehealth.standards.kmehr.id.v1;
 using be.fgov.ehealth.standards.kmehr.schema.v1;
 using DateTime = org.joda.time.DateTime;
-using RequestType = be.fgov.ehealth.messageservices.core.v1.RequestType;
 using TransactionType = be.fgov.ehealth.messageservices.core.v1.TransactionType;
 
 namespace be.fgov.ehealth.messageservices.core.v1
