@@ -55,6 +55,8 @@ namespace be.ehealth.businessconnector.dicsv5.session
 
         public FindVmpResponse findVmp(FindVmpRequest aRequest)
         {
+            if (!(aRequest.FindByProduct?.VmpCode > 0))
+                throw new DicsException(new javax.xml.soap.SOAPFault("Invalid search criterion: the VMP code must be a positive number."));
             var all = (FindVmpResponse)StandInXml.Read(Database(), typeof(FindVmpResponse));
             var found = new FindVmpResponse { SamId = all.SamId };
             foreach (ConsultVmpType vmp in all.Vmps.toArray())

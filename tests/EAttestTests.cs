@@ -50,6 +50,8 @@ namespace EHealthConnector.Tests
             Assert.Empty(cancelled.RejectionsList);
             Assert.NotNull(cancelled.ResponseId);
             Assert.NotEqual(sent.ResponseId, cancelled.ResponseId);
+            Assert.StartsWith("<SendTransactionRequest", Unzip(cancelled.RequestXml));
+            Assert.StartsWith("<SendTransactionResponse", Unzip(cancelled.ResponseXml));
 
             var again = service.CancelEAttestRequest(cancel);
             Assert.Null(again.Lifecycle);
@@ -76,11 +78,14 @@ namespace EHealthConnector.Tests
         [Fact]
         public void AFailureBeforeAnyAnswerIsReportedNotThrown()
         {
+            var service = new EAttestService();
+            Assert.NotNull(service.SendEAttestRequest(NewAttest("70010412345", "101010")).ResponseId);
             var request = NewAttest("70010412345", "101010");
             request.Cga = null;
-            var sent = new EAttestService().SendEAttestRequest(request);
+            var sent = service.SendEAttestRequest(request);
             Assert.Equal(ErrorCodes.ERROR_GENERAL_EATTEST, sent.Exception.ErrorCode);
             Assert.Null(sent.InvoicingNumber);
+            Assert.Null(sent.ResponseId);
         }
     }
 }

@@ -35,9 +35,12 @@ namespace EHealthConnector.Tests
             var ins = Insurability();
             ins.GetInsurability("216", "5530611", ERequestType.RT_INFORMATION, EContactType.CT_OTHER, Jan2024, Dec2024);
             Assert.Equal(("53061128456", "Anna", ESex.S_FEMALE), (ins.InssPatient, ins.FirstName, ins.Sex));
-            Assert.Equal(("71000436", new DateTime(2024, 11, 4)), (ins.Hospital, ins.AdmissionDate));
+            Assert.Equal(("71000436", new DateTime(2024, 11, 4), new DateTime(2024, 11, 20)), (ins.Hospital, ins.AdmissionDate, ins.Deceased));
             Assert.True(ins.PaymentByIo && ins.SpecialSocialCategory);
             Assert.Equal("3", Assert.Single(ins.InsItemList).PaymentApproval);
+
+            ins.GetInsurability("71020203354", ERequestType.RT_INFORMATION, EContactType.CT_OTHER, Jan2024, Dec2024);
+            Assert.Equal(((string)null, default(DateTime), default(DateTime)), (ins.Hospital, ins.AdmissionDate, ins.Deceased));
         }
 
         [Fact]
@@ -62,6 +65,8 @@ namespace EHealthConnector.Tests
             Assert.Equal(2, ins.InsItemList.Length);
             var transfer = Assert.Single(ins.GenSituation.TransferList);
             Assert.Equal((EDirectionType.DT_FROM_OTHER_IO, "116", new DateTime(2024, 7, 1)), (transfer.Direction, transfer.Vi, transfer.DateTransfer));
+            ins.GetInsurability("71020203354", ERequestType.RT_INFORMATION, EContactType.CT_AMBULATORY_CARE, Jan2024, Dec2024);
+            Assert.Equal((EEventType.ET_UNKNOWN, (Transfer[])null), (ins.GenSituation.Event, ins.GenSituation.TransferList));
 
             var old = Insurability();
             old.GetInsurability("116", "2209871", ERequestType.RT_INFORMATION, EContactType.CT_AMBULATORY_CARE, Jan2024, Dec2024);

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Xml;
+using be.business.connector.common;
 using be.business.connector.recipe.prescriber;
 using EHealthConnector.Connector;
 using EHealthConnector.recipe;
@@ -33,6 +34,7 @@ namespace EHealthConnector.Tests
             var stored = PrescriberIntegrationModuleV4Impl.Prescriptions[rid];
             Assert.Equal(("71010112345", "P0", data.ExpirationDate.ToString("yyyy-MM-dd"), "galdenor[obsanor/1.0.0.0]"),
                 (stored.PatientId, stored.Type, stored.ExpirationDate, stored.Program));
+            Assert.Equal(ApplicationConfig.getInstance().getProperty("online.xsd.path"), ApplicationConfig.getInstance().getProperty("online.properties.file"));
             var kmehr = stored.Kmehr.DocumentElement;
             Assert.Equal(new[] { "10012345001", "Jan", "Peeters" }, Texts(kmehr, "header/sender/hcparty[1]/id | header/sender/hcparty[1]/firstname | header/sender/hcparty[1]/familyname"));
             Assert.Equal(new[] { "71010112345" }, Texts(kmehr, "folder/patient/id[@S='ID-PATIENT']"));

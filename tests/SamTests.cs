@@ -21,7 +21,7 @@ namespace EHealthConnector.Tests
             Assert.Equal(("1442858", "CNK", "2002", "20", "AUGMENTIN 875 mg/125 mg", "Augmentin 875/125 filmomh. tabl.", true),
                 (row.Cnk, row.CodeType, row.VmpCode, row.Count, row.OfficialName, row.Name, row.Reimbursable));
             Assert.Equal("amoxicilline, clavulaanzuur", row.Ingredient);
-            Assert.Equal(new[] { "Augmentin 875/125 filmomh. tabl.", "Brufen 400 mg filmomh. tabl. 30", "Brufen 400 mg filmomh. tabl. 100" },
+            Assert.Equal(new[] { "Augmentin 875/125 filmomh. tabl.", "Brufen 400 mg filmomh. tabl. 30", "Brufen 400 mg filmomh. tabl. 50" },
                 Rows(BrasarenLanguage.LANG_NL, "comprimés pelliculés").Select(r => r.Name));
         }
 
@@ -50,7 +50,7 @@ namespace EHealthConnector.Tests
         public void RowsTakeTheAskedLanguageAvailabilityAndMarketStatus()
         {
             var rows = Rows(BrasarenLanguage.LANG_FR, "brufen");
-            Assert.Equal(new[] { ("Brufen 400 mg compr. pellic. 30", false, false), ("Brufen 400 mg compr. pellic. 100", true, true) },
+            Assert.Equal(new[] { ("Brufen 400 mg compr. pellic. 30", false, false), ("Brufen 400 mg compr. pellic. 50", true, true) },
                 rows.Select(r => (r.Name, r.Available, r.OutOfMarket)));
             Assert.All(rows, r => Assert.Equal(("comprimé pelliculé", "ibuprofène"), (r.Form, r.Ingredient)));
         }
@@ -64,6 +64,7 @@ namespace EHealthConnector.Tests
             var formula = _sam.SearchByName(BrasarenLanguage.LANG_NL, "augmentin", SamV2ResultType.FORMULA);
             Assert.Empty(formula.Items);
             Assert.Null(formula.Error);
+            Assert.Equal("Invalid search criterion: the VMP code must be a positive number.", _sam.SearchVmp(BrasarenLanguage.LANG_NL, "0").Error);
         }
 
         [Fact]

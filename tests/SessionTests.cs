@@ -1,7 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
+using be.ehealth.technicalconnector.config;
 using be.ehealth.technicalconnector.service.sts.security.impl.beid;
 using EHealthConnector;
 using EHealthConnector.Connector;
@@ -24,6 +27,8 @@ namespace EHealthConnector.Tests
             Assert.True(_engine.SessionValid(session));
             Assert.Contains("Assertion", session.SerializedSamlToken);
             Assert.Contains("85073003328", session.SamlTokenAsString);
+            Assert.Equal(session.SerializedSamlToken, session.SamlTokenAsString);
+            Assert.StartsWith("javax.xml.soap.SOAPFactory=", ConfigFactory.getConfigValidator().getConfig().getProperty("be.ehealth.technicalconnector.config.impl.ConfigurationModuleSystemProps.systemprop.1"));
             Assert.True(session.EndTime > DateTime.Now.AddHours(1));
         }
 
@@ -87,6 +92,13 @@ namespace EHealthConnector.Tests
             var file = Path.Combine(Path.GetTempPath(), "ObsaNor", "work", "P12", "test.p12");
             var expected = new X509Certificate2(file, "test").NotAfter;
             Assert.Equal(expected, _engine.GetExpireTimeFromCertificaat(file, "test"));
+        }
+
+        [Fact]
+        public void EachComClassHasItsOwnProgId()
+        {
+            var progIds = typeof(EHealthSession).Assembly.GetTypes().Select(t => t.GetCustomAttribute<ProgIdAttribute>()?.Value).Where(p => p != null);
+            Assert.Empty(progIds.GroupBy(p => p, StringComparer.OrdinalIgnoreCase).Where(g => g.Count() > 1).Select(g => g.Key));
         }
 
         [Fact]

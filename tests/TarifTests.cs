@@ -30,7 +30,9 @@ namespace EHealthConnector.Tests
         [Fact]
         public void GetTarifPricesEachTreatmentFromTheTableAndKeepsTheXml()
         {
-            var result = GetTarif(new ETarPatient { PatientId = 1, NissPatient = "71020203354" }, Treatment(1, "101032"), Treatment(2, "102771"));
+            var second = Treatment(2, "102771");
+            second.NihdiRelated = second.Iso3950 = "";
+            var result = GetTarif(new ETarPatient { PatientId = 1, NissPatient = "71020203354" }, Treatment(1, "101032"), second);
             foreach (var (pointer, code) in new[] { (1UL, "101032"), (2UL, "102771") })
             {
                 var line = Line(result, pointer);
@@ -43,6 +45,9 @@ namespace EHealthConnector.Tests
             Assert.StartsWith("<TarificationConsultationRequest", result.XmlSendRequest);
             Assert.Contains("<decimal>31.20</decimal>", result.XmlTransactionResponse);
             Assert.StartsWith("<TarificationConsultationResponse", result.XmlSendResponse);
+
+            var today = new ETarPatient { PatientId = 5, NissPatient = "71020203354", ETarBehandelingsLijst = new[] { Treatment(8, "101010") } };
+            Assert.Contains($"<referencedate>{DateTime.Today:yyyy-MM-dd}</referencedate>", new Tarif().GetTarif(today).XmlSendRequest);
         }
 
         [Fact]

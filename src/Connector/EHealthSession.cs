@@ -303,7 +303,7 @@ namespace EHealthConnector.Connector {
 				setProperty("mycarenet.invoicing.request.xadestype", "xades");
 			}
 
-			setProperty("be.ehealth.technicalconnector.config.impl.ConfigurationModuleSystemProps.systemprop.1=javax.xml.soap.SOAPFactory", "com.sun.xml.messaging.saaj.soap.ver1_1.SOAPFactory1_1Impl");
+			setProperty("be.ehealth.technicalconnector.config.impl.ConfigurationModuleSystemProps.systemprop.1", "javax.xml.soap.SOAPFactory=com.sun.xml.messaging.saaj.soap.ver1_1.SOAPFactory1_1Impl");
 			setProperty("be.ehealth.technicalconnector.config.impl.ConfigurationModuleSystemProps.systemprop.2", "https.protocols=TLSv1.2,TLSv1.1");
 
 			setProperty("service.sts.class", "be.ehealth.technicalconnector.service.sts.impl.STSServiceImpl");
@@ -543,7 +543,7 @@ namespace EHealthConnector.Connector {
 			// string rather than throwing, so COM callers must check the error state.
 			get {
 				if (SessionExists()) {
-					return _SesOriginalAssertion.getTextContent();
+					return SAMLConverter.toXMLString(_SesOriginalAssertion);
 				} else {
 					SetErrorFunctions(ERROR_NO_VALID_SESSION, "Session is invalid", "getSAMLToken");
 					return "";
@@ -598,13 +598,16 @@ namespace EHealthConnector.Connector {
 					CompleteSessionData();
 				}
 
-				// Non-connector exceptions are swallowed and reported as false, whereas
-				// CreateEidSession turns them into a COM exception. Connector exceptions still
-				// throw through ThrowTheTechnicalConnectorException.
+				// Non-connector exceptions are logged and reported as false with
+				// ERROR_CREATEFALLBACKSESSION, whereas CreateEidSession turns them into a COM
+				// exception. Connector exceptions still throw through
+				// ThrowTheTechnicalConnectorException.
 				_logger.Error("Fallback session created");
 			} catch (TechnicalConnectorException e) {
 				ThrowTheTechnicalConnectorException(e);
-			} catch (Exception) {
+			} catch (Exception e) {
+				_logger.Error(e, e.Message);
+				SetErrorFunctions(ERROR_CREATEFALLBACKSESSION, e.Message, "CreateFallBackSession");
 				return false;
 			} finally {
 				Directory.SetCurrentDirectory(currDir);
@@ -698,7 +701,9 @@ namespace EHealthConnector.Connector {
 				_logger.Error("Session loaded");
 			} catch (TechnicalConnectorException e) {
 				ThrowTheTechnicalConnectorException(e);
-			} catch (Exception) {
+			} catch (Exception e) {
+				_logger.Error(e, e.Message);
+				SetErrorFunctions(ERROR_CREATESESSION, e.Message, "LoadSession");
 				return false;
 			} finally {
 				Directory.SetCurrentDirectory(currDir);

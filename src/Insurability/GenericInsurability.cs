@@ -158,12 +158,21 @@ namespace EHealthConnector.Insurability
         }
 
         /// <summary>
-        /// Copies the response onto this instance's properties. Fields absent from the response
-        /// keep their value from an earlier call, because most assignments are guarded by a null
-        /// check.
+        /// Copies the response onto this instance's properties. The death date, hospital stay,
+        /// general situation and insurability list start from their defaults, so a patient without
+        /// them shows none of an earlier patient's; other fields absent from the response keep
+        /// their value from an earlier call, because most assignments are guarded by a null check.
         /// </summary>
         private void FillFromResponse(GetInsurabilityResponse aResponse)
         {
+            Deceased = default(DateTime);
+            Hospital = null;
+            AdmissionDate = default(DateTime);
+            AdmissionService = null;
+            GenSituation = new GeneralSituation();
+            InsItemList = null;
+            IsTruncated = false;
+
             // Care receiver details
             if (aResponse.getResponse().getCareReceiverDetail() != null)
             {

@@ -18,10 +18,10 @@ namespace EHealthConnector.Medschema {
     [Guid("DB9161B0-64E6-4AE3-8387-3DDA0A8E0B1C")]
     public class MedicatieSchema : IMedicatieSchema {
         /// <summary>
-        /// Static, so it is shared by all instances and calls. CreatePatientIdType needs it to be
-        /// set first by GetMedicatieSchemaAsPdf.
+        /// Per instance, so concurrent callers on other instances keep their own patient.
+        /// CreatePatientIdType needs it to be set first by GetMedicatieSchemaAsPdf.
         /// </summary>
-        private static Patient _patient;
+        private Patient _patient;
         public IMedicatieSchemaReturn GetMedicatieSchemaAsPdf(string aCardNo, string aInss, string aLastName, string aFirstName,string aRegio, string aReasonBreakTheGlass) {
             // This writes the region into the shared connector config, so it also affects later
             // hub calls.

@@ -82,9 +82,9 @@ namespace EHealthConnector.Sam
             Array.Copy(tVmpResultList.ToArray(), tVmpSearchResultArray, tVmpSearchResultArray.Length);
 
             result.Items = tVmpSearchResultArray;
-            // Error is cleared after the search, so any fault text set while handling the request
-            // is not returned to the caller from this method.
-            result.Error = "";
+            // Error is empty rather than null after a search without fault; a fault text set while
+            // handling the request is returned to the caller.
+            result.Error = result.Error ?? "";
 
 			return result;
 		}
@@ -182,12 +182,11 @@ namespace EHealthConnector.Sam
                 while(ampPsListIterator != null && ampPsListIterator.hasNext())
                 {
                     var ampPsItem = (ConsultAmppType) ampPsListIterator.next();
-                    // The first non-null text wins: package prescription name, package abbreviated
+                    // The first non-empty text wins: package prescription name, package abbreviated
                     // name, then the product's prescription, abbreviated and plain names.
                     // ExtractText returns "" rather than null when a text list has no entry in the
-                    // requested language, so an empty package name stops the chain and later names
-                    // are never tried.
-                    var prescriptionName = ExtractText(ampPsItem.getPrescriptionName(), aLanguage) ?? ExtractText(ampPsItem.getAbbreviatedName(), aLanguage) ?? ExtractText(consultAmpTypeItem.getPrescriptionName(), aLanguage) ?? ExtractText(consultAmpTypeItem.getAbbreviatedName(), aLanguage) ?? ExtractText(consultAmpTypeItem.getName(), aLanguage) ?? "";
+                    // requested language, so such a name is passed over like a missing one.
+                    var prescriptionName = new[] { ExtractText(ampPsItem.getPrescriptionName(), aLanguage), ExtractText(ampPsItem.getAbbreviatedName(), aLanguage), ExtractText(consultAmpTypeItem.getPrescriptionName(), aLanguage), ExtractText(consultAmpTypeItem.getAbbreviatedName(), aLanguage), ExtractText(consultAmpTypeItem.getName(), aLanguage) }.FirstOrDefault(t => !string.IsNullOrEmpty(t)) ?? "";
 
                     var dmppsListIterator = ampPsItem.getDmpps().listIterator();
                     while (dmppsListIterator.hasNext())
@@ -208,11 +207,10 @@ namespace EHealthConnector.Sam
                         if (consultDmppTypeItem.getDeliveryEnvironment() == "P")
                         {
                             // The package is kept when it has no end date, or when it has a start
-                            // date already past, or an end date still ahead. Because of the OR, a
-                            // package whose start date has passed is kept even if its end date has
-                            // also passed.
+                            // date already past and an end date still ahead, so an expired package
+                            // is left out.
                             if (consultDmppTypeItem.getEndDate() == null || (consultDmppTypeItem.getStartDate() != null && consultDmppTypeItem.getStartDate().isBeforeNow()
-                                                                          || consultDmppTypeItem.getEndDate() != null && consultDmppTypeItem.getEndDate().isAfterNow()))
+                                                                          && consultDmppTypeItem.getEndDate() != null && consultDmppTypeItem.getEndDate().isAfterNow()))
                             {
                                 aSearchResults.Add(
                                     new SamV2ResultItem
@@ -226,7 +224,7 @@ namespace EHealthConnector.Sam
                                         Count = ampPsItem.getPackDisplayValue(),
                                         OfficialName = consultAmpTypeItem.getOfficialName(),
                                         Name = prescriptionName,
-                                        Available = ampPsItem.getSupplyProblem() == null || ampPsItem.getSupplyProblem() != null && ampPsItem.getSupplyProblem().getExpectedEndOn() != null && ampPsItem.getSupplyProblem().getExpectedEndOn().isAfterNow(),
+                                        Available = ampPsItem.getSupplyProblem() == null || ampPsItem.getSupplyProblem() != null && ampPsItem.getSupplyProblem().getExpectedEndOn() != null && ampPsItem.getSupplyProblem().getExpectedEndOn().isBeforeNow(),
                                         OutOfMarket = ampPsItem.getStatus() != "AUTHORIZED",
                                         Reimbursable = consultDmppTypeItem.isReimbursable()?.booleanValue() ?? false,
                                         SamV2ResultType = SamV2ResultType.PRODUCT

@@ -138,7 +138,7 @@ namespace EHealthConnector.gmd
             be.fgov.ehealth.standards.kmehr.id.v1.IDPATIENT ssin = new be.fgov.ehealth.standards.kmehr.id.v1.IDPATIENT();
             // The patient is identified either by national number or by insurer plus membership.
             // The two are never sent together.
-            if (!string.IsNullOrEmpty(aPatientinfo.Inss))
+            if (!string.IsNullOrWhiteSpace(aPatientinfo.Inss))
             {
                 ssin.setS(be.fgov.ehealth.standards.kmehr.id.v1.IDPATIENTschemes.ID_PATIENT);
                 ssin.setSV("1.0");
@@ -181,9 +181,7 @@ namespace EHealthConnector.gmd
             Patient p = new Patient();
             p.setFirstName(aPatientinfo.FirstName);
             p.setLastName(aPatientinfo.LastName);
-            // This test treats a whitespace-only Inss as missing. CreatePatientType uses
-            // IsNullOrEmpty instead, so the two builders can choose different identification paths
-            // for such input.
+            // A whitespace-only Inss counts as missing, as in CreatePatientType.
             if (string.IsNullOrWhiteSpace(aPatientinfo.Inss))
             {
                 p.setMutuality(aPatientinfo.Mutuality);

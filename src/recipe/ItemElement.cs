@@ -10,7 +10,7 @@ namespace EHealthConnector.recipe {
     /// array itself.
     /// </summary>
     [ComVisible(true)]
-    [ProgId("be.obsanor.ehealth.Recipe")]
+    [ProgId("be.obsanor.Recipe.ItemElement")]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("C132F8BF-38E1-4E8C-9F8C-CF3C7D31C67D")]
     public class ItemElement: IItemElement {

@@ -33,7 +33,9 @@ namespace EHealthConnector.recipe {
         /// <returns>string to rid source-id </returns>
         public string CreatePrescription(IXmlAllData aXmlData) {
             // The finally block logs on both success and exception. On failure, whatever was built
-            // before the exception is still written.
+            // before the exception is still written, and nothing of an earlier call.
+            _kmehr = null;
+            _prescriptionResponse = null;
             try {
 
                 var xmlCreate = new CreateXml();
@@ -117,7 +119,7 @@ namespace EHealthConnector.recipe {
             ApplicationConfig.getInstance().setProperty("online.properties.version", "1.8.6");
             ApplicationConfig.getInstance().setProperty("online.properties.version.path", configDir + "/onlineproperties");
             ApplicationConfig.getInstance().setProperty("online.xsd.path", configDir + "/onlineproperties");
-            ApplicationConfig.getInstance().setProperty("online.properties.file", configDir + "onlineproperties");
+            ApplicationConfig.getInstance().setProperty("online.properties.file", configDir + "/onlineproperties");
             ApplicationConfig.getInstance().setProperty("encryption.thread.number", "50");
 
             // Session properties are applied after the defaults above, so they win on clashing

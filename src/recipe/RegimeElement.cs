@@ -9,7 +9,7 @@ namespace EHealthConnector.recipe {
     /// One intake moment of an item's Regime.
     /// </summary>
     [ComVisible(true)]
-    [ProgId("be.obsanor.ehealth.Recipe")]
+    [ProgId("be.obsanor.Recipe.RegimeElement")]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("DE36CD8C-0B5D-4498-8A39-1F13C544C844")]
     public class RegimeElement: IRegimeElement {

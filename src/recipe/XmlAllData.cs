@@ -10,7 +10,7 @@ namespace EHealthConnector.recipe {
     /// so callers reach it only through IXmlAllData.
     /// </summary>
     [ComVisible(true)]
-    [ProgId("be.obsanor.ehealth.Recipe")]
+    [ProgId("be.obsanor.Recipe.XmlAllData")]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("C46D65D5-A0B7-4E1C-9E36-C2DFADAFABF7")]
     public class XmlAllData: IXmlAllData {

@@ -7,7 +7,7 @@ namespace EHealthConnector.tarifering
     /// One billed treatment line; LongPointer holds a caller value that this code never reads.
     /// </summary>
     [Guid("3F4A37C6-3385-4E53-B507-8CD72868BC33")]
-    [ProgId("be.obsanor.ehealth.etar")]
+    [ProgId("be.obsanor.etar.Behandeling")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComVisible(true)]
     public class ETarBehandeling : IETarBehandeling

@@ -7,7 +7,7 @@ namespace EHealthConnector.tarifering
     /// COM-visible data carrier for a billing request; all fields are set by the caller.
     /// </summary>
     [Guid("A32B7E6A-B960-4966-8E11-AF67E9FCEC94")]
-    [ProgId("be.obsanor.ehealth.etar")]
+    [ProgId("be.obsanor.etar.Patient")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComVisible(true)]
     public class ETarPatient : IETarPatient

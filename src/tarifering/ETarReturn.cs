@@ -7,7 +7,7 @@ namespace EHealthConnector.tarifering
     /// Result of a billing call; the four Xml fields hold the raw exchanged messages.
     /// </summary>
     [Guid("9376E1A8-1F72-42AB-9918-01EB7438C36D")]
-    [ProgId("be.obsanor.ehealth.etar")]
+    [ProgId("be.obsanor.etar.Return")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComVisible(true)]
     public class ETarReturn : IETarReturn

@@ -7,7 +7,7 @@ namespace EHealthConnector.tarifering
     /// One treatment line in a billing reply, with amounts and any refusal.
     /// </summary>
     [Guid("23899B6A-8D27-42EC-B960-ACDA5B1A4D74")]
-    [ProgId("be.obsanor.ehealth.etar")]
+    [ProgId("be.obsanor.etar.ReturnPrestatie")]
     [ClassInterface(ClassInterfaceType.None)]
     [ComVisible(true)]
     public class ETarReturnPrestatie : IETarReturnPrestatie

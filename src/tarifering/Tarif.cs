@@ -63,7 +63,7 @@ namespace EHealthConnector.tarifering
             _dateTimeNow = new JodaDateTime();
             // This timestamp string is reused as the suffix of the request id and as the
             // common-input reference, so both carry the same value within one call.
-            _kmehrTime = _dateTimeNow.toString("YYYYddhhmmssSS");
+            _kmehrTime = _dateTimeNow.toString("YYYYMMddHHmmssSS");
             _nihii = SessionUtil.getNihii11();
             _lastname = SessionUtil.getLastname();
             _firstname = SessionUtil.getFirstname();
@@ -139,7 +139,7 @@ namespace EHealthConnector.tarifering
 
             foreach (var vPattern in _sPatterns)
             {
-                if (Regex.IsMatch(aXpath, vPattern))
+                if (Regex.IsMatch(aXpath ?? "", vPattern))
                 {
                     break;
                 }
@@ -153,8 +153,8 @@ namespace EHealthConnector.tarifering
         /// Links each returned service back to the submitted treatment by comparing the three
         /// codes. A LongPointer of 0 marks a returned entry that is still unclaimed. Each treatment
         /// claims at most the first unclaimed entry with equal codes, so duplicate treatments pair
-        /// up with duplicate results in list order. Codes that are null on both sides compare
-        /// equal. If either list is null, nothing is linked.
+        /// up with duplicate results in list order. Related and ISO 3950 codes that are null or
+        /// empty on both sides compare equal. If either list is null, nothing is linked.
         /// </summary>
         private void MatchIdentifiers()
         {
@@ -167,8 +167,8 @@ namespace EHealthConnector.tarifering
                         // Ordinal string equality. A code that was left out of the request and is
                         // absent from the response counts as a match.
                         if ((vBehandeling.Nihdi == vRetrunPrestatie.Nihdi) &&
-                            (vBehandeling.NihdiRelated == vRetrunPrestatie.NihdiRelated) &&
-                            (vBehandeling.Iso3950 == vRetrunPrestatie.Iso3950) && (vRetrunPrestatie.LongPointer == 0))
+                            ((vBehandeling.NihdiRelated ?? "") == (vRetrunPrestatie.NihdiRelated ?? "")) &&
+                            ((vBehandeling.Iso3950 ?? "") == (vRetrunPrestatie.Iso3950 ?? "")) && (vRetrunPrestatie.LongPointer == 0))
                         {
                             vRetrunPrestatie.LongPointer = vBehandeling.LongPointer;
                             vRetrunPrestatie.PrestatieId = vBehandeling.PrestatieId;
@@ -554,9 +554,10 @@ namespace EHealthConnector.tarifering
             // Ties the outer message to the same timestamp used in the request id.
             vTarificationConsultationRequest.getCommonInput().setInputReference(_kmehrTime);
 
-            // The reference date uses the caller's date even when it is MinValue. In that case the
-            // encounter item carries the current date but the routing reference date does not.
-            var aReferenceDate = new JodaDateTime(_eTarPatient.EncounterDateTime.Year, _eTarPatient.EncounterDateTime.Month, _eTarPatient.EncounterDateTime.Day, 0, 0, 0, 0);
+            // The reference date is the encounter date, and today when that is unset (MinValue),
+            // as in the encounter item.
+            var vEncounterDate = _eTarPatient.EncounterDateTime.Equals(DateTime.MinValue) ? DateTime.Today : _eTarPatient.EncounterDateTime;
+            var aReferenceDate = new JodaDateTime(vEncounterDate.Year, vEncounterDate.Month, vEncounterDate.Day, 0, 0, 0, 0);
             vTarificationConsultationRequest.getRouting().setReferenceDate(aReferenceDate);
 
             // Only an exact "prd" clears the test flag. Any other or missing environment value

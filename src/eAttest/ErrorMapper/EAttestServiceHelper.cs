@@ -26,9 +26,8 @@ namespace EHealthConnector.eAttest.ErrorMapper
 			be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET cause = (be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET) r.getCds().get(0);
 			
 			XmlReaderSettings readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
-			// The request is decoded as ASCII, so any non-ASCII character in the request XML turns
-			// into '?' before the error XPath is evaluated against it.
-			XPathDocument xpathDoc = new XPathDocument(XmlReader.Create(new MemoryStream(Encoding.ASCII.GetBytes(aRequestXml)), readerSettings));
+			// The request is read as UTF-8, so accented names reach the error XPath unchanged.
+			XPathDocument xpathDoc = new XPathDocument(XmlReader.Create(new MemoryStream(Encoding.UTF8.GetBytes(aRequestXml)), readerSettings));
 			XPathNavigator docNav = xpathDoc.CreateNavigator();
 			// Null when the reported XPath points at no node; the transaction index then falls
 			// back to 0 and the type to RequestCertificate.

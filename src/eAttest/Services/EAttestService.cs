@@ -53,9 +53,9 @@ namespace EHealthConnector.eAttest.Services
 
         #region private fields
         /// <summary>
-        /// The request and response fields below carry state from one call to the next on the same
-        /// instance. A send leaves its fields set during a later cancel. Calls on one instance must
-        /// therefore not overlap.
+        /// The request and response fields below hold the last send's and the last cancel's state on
+        /// the same instance; each send or cancel clears its own first. A send leaves its fields
+        /// set during a later cancel. Calls on one instance must therefore not overlap.
         /// </summary>
         private be.ehealth.technicalconnector.config.Configuration _config;
         private EAttestServiceHelper _eAttestServiceHelper;
@@ -77,6 +77,9 @@ namespace EHealthConnector.eAttest.Services
         public IEAttestSendResponse SendEAttestRequest(IEAttestSendRequest aEAttestRequest)
         {
             IEAttestSendResponse eAttestSendResponse = new EAttestSendResponse();
+            // A send starts from no request or reply, so nothing of an earlier send is reported or
+            // logged under this one.
+            _sendAttestationRequest = null; _sendTransactionRequest = null; _sendAttestationResponse = null; _sendTransactionResponse = null;
 
             try
             {
@@ -246,6 +249,7 @@ namespace EHealthConnector.eAttest.Services
         public IEAttestCancelResponse CancelEAttestRequest(IEAttestCancelRequest aEAttestCancelRequest)
         {
             IEAttestCancelResponse eAttestCancelResponse = new EAttestCancelResponse();
+            _cancelAttestationRequest = null; _cancelTransactionRequest = null; _cancelAttestationResponse = null; _cancelTransactionResponse = null;
 
             try
             {
@@ -304,7 +308,8 @@ namespace EHealthConnector.eAttest.Services
             }
             finally
             {
-                eAttestCancelResponse.RequestXml = ZipAndConvertToBase64(GetXml(_cancelAttestationRequest), "Request_" + _cancelTransactionResponse?.getResponse()?.getId()?.getValue() + ".xml");
+                if (string.IsNullOrEmpty(eAttestCancelResponse.RequestXml))
+                    eAttestCancelResponse.RequestXml = ZipAndConvertToBase64(GetXml(_cancelAttestationRequest), "Request_" + _cancelTransactionResponse?.getResponse()?.getId()?.getValue() + ".xml");
                 eAttestCancelResponse.ResponseId = _cancelTransactionResponse?.getResponse()?.getId()?.getValue();
                 // The cancel response is passed as the first argument so only the cancel files are
                 // written.
@@ -333,11 +338,11 @@ namespace EHealthConnector.eAttest.Services
                 ResponseId = _cancelAttestationResponse?.getId(),
                 InvoicingNumber = GetOntvangstBewijs(_cancelTransactionResponse) ?? aRequest.Invoicingnumber ?? _cancelTransactionResponse?.getResponse()?.getId().getValue() ?? _cancelAttestationResponse?.getId(),
                 ResponseSoapXml = ZipAndConvertToBase64(GetXml(_cancelAttestationResponse), "Response_Attestation" + _cancelAttestationResponse?.getId() + ".xml"),
-                ResponseXml = ZipAndConvertToBase64(GetXml(_cancelAttestationResponse), "Response_" + _cancelTransactionResponse?.getResponse()?.getId().getValue() + ".xml"),
+                ResponseXml = ZipAndConvertToBase64(GetXml(_cancelTransactionResponse), "Response_" + _cancelTransactionResponse?.getResponse()?.getId().getValue() + ".xml"),
                 RejectionsList = eAttestRejection, 
                 Lifecycle = GetLifecycle(),
                 RequestSoapXml = ZipAndConvertToBase64(GetXml(_cancelAttestationRequest), "Request_Attestation" + _cancelAttestationRequest?.getId() + ".xml"),
-                RequestXml = ZipAndConvertToBase64(GetXml(_cancelAttestationRequest), "Request_Attestation" + _cancelTransactionRequest?.getRequest()?.getId()?.getValue() + ".xml")
+                RequestXml = ZipAndConvertToBase64(GetXml(_cancelTransactionRequest), "Request_Attestation" + _cancelTransactionRequest?.getRequest()?.getId()?.getValue() + ".xml")
                 
             };
         }
@@ -442,11 +447,10 @@ namespace EHealthConnector.eAttest.Services
 
         private string GetOntvangstBewijs(SendTransactionResponse aTransactionResponse)
         {
-            // Returns an empty string, not null, when there is no transaction response. The ??
-            // fallbacks in the callers stop at an empty string, so InvoicingNumber stays empty
-            // instead of falling through.
+            // Returns null when there is no transaction response, so the ?? fallbacks in the
+            // callers are tried.
             if (aTransactionResponse == null)
-                return string.Empty;
+                return null;
             
             var kmehr = aTransactionResponse.getKmehrmessage();
             if (kmehr == null)

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("24F29966-463C-40D0-B3C6-82C2B4C730A3")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.CancelRequest")]
     public class EAttestCancelRequest : IEAttestCancelRequest
     {
         public IInternalData Data { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
 	[ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("968B1242-5A5E-4006-9D8C-252C18F2744E")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.CancelResponse")]
 	public class EAttestCancelResponse : IEAttestCancelResponse
 	{
 		public IEAttestPrestatieResponse[] PrestatieResponseList { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("D3BC7BE9-81F6-4EAA-9ADD-8BB4379E3E0A")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.Cga")]
     public class EAttestCga : IEAttestCga
     {
         public float PatientPaid { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
 	[ComVisible(true)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[Guid("C8638A40-4A58-4EB8-B6F3-BEB9591BA45F")]
-	[ProgId("be.obsanor.ehealth.eattest")]
+	[ProgId("be.obsanor.eattest.Cgd")]
 	public class EAttestCgd : IEAttestCgd
 	{
 		public IEAttestClaim Claim { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("42F969D5-5D4C-4720-B9DE-9BE56882806E")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.Claim")]
     public class EAttestClaim : IEAttestClaim
     {
         public string Nihdi { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("1300644C-834F-406F-A28B-D46E58B8D03B")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.Documentidentity")]
     public class EAttestDocumentidentity : IEAttestDocumentidentity
     {
         public System.DateTime EidLastReadDateTime { get; set; }

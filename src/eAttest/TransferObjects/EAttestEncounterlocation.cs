@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("04106B85-E9EE-4EF0-A8BB-F28F886CFE37")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.Encounterlocation")]
     public class EAttestEncounterlocation : IEAttestEncounterlocation
 	{
 		public string EncounterLocationRiziv { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("534250CA-3084-4F55-AD9F-8FAC3ACAB5F2")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.Exception")]
     public class EAttestException : IEAttestException
     {
         public ErrorCodes ErrorCode { get; set; }

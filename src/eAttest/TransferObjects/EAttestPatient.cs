@@ -12,7 +12,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("229FA1A6-4559-472E-9EBE-ED5976851F38")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.Patient")]
     public class EAttestPatient : IEAttestPatient
     {
         public string PatientInss { get; set; }

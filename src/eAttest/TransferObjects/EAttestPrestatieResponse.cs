@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("DF6D515D-4326-47B9-8342-93EB0394AD4A")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.PrestatieResponse")]
     public class EAttestPrestatieResponse : IEAttestPrestatieResponse
     {
         public IEAttestClaim Claim { get; set; } = new EAttestClaim();

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("B30A48CF-346B-46CE-9EE2-41F539C75044")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.Rejection")]
     public class EAttestRejection : IEAttestRejection,IEquatable<EAttestRejection>
 	{
 		public TransactionType TransactionType { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("D1264511-CBE8-4AE4-8947-B34CDA5FB53F")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.SendRequest")]
     public class EAttestSendRequest : IEAttestSendRequest
     {
         public IInternalData Data { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
 	[ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("626B0018-C176-4144-AFB8-5ECDC3B375A2")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.SendResponse")]
 	public class EAttestSendResponse : IEAttestSendResponse
 	{
 		public string ResponseId { get; set; }

@@ -11,7 +11,7 @@ namespace EHealthConnector.eAttest.TransferObjects
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
     [Guid("8904F0AA-FC9B-437E-BE0C-5C9B1DF383EE")]
-    [ProgId("be.obsanor.ehealth.eattest")]
+    [ProgId("be.obsanor.eattest.InternalData")]
     public class InternalData : IInternalData
     {
         public int PatientId { get; set; }
