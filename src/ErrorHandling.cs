@@ -18,29 +18,29 @@ namespace EHealthConnector
             // before any mapping.
             if (errMesg.StartsWith("SOA-00001"))
             {
-                throw new ExternalException(errMesg, -1610349312);
+                throw new ExternalException(errMesg, (int)ErrorCodes.ERROR_SOA_00001);
             }
             if (errMesg.StartsWith("SOA-01001"))
             {
-                throw new ExternalException(errMesg, -1610349311);
+                throw new ExternalException(errMesg, (int)ErrorCodes.ERROR_SOA_01001);
             }
             if (errMesg.StartsWith("SOA-01002"))
             {
-                throw new ExternalException(errMesg, -1610349310);
+                throw new ExternalException(errMesg, (int)ErrorCodes.ERROR_SOA_01002);
             }
             if (errMesg.StartsWith("SOA-02001"))
             {
-                throw new ExternalException(errMesg, -1610349309);
+                throw new ExternalException(errMesg, (int)ErrorCodes.ERROR_SOA_02001);
             }
             if (errMesg.StartsWith("SOA-02002"))
             {
-                throw new ExternalException(errMesg, -1610349308);
+                throw new ExternalException(errMesg, (int)ErrorCodes.ERROR_SOA_02002);
             }
             // Prefix "SOA-0300" covers every code from SOA-03000 to SOA-03009, and one literal
             // message shares the same code.
             if (errMesg.StartsWith("SOA-0300") || errMesg == "Outgoing message not valid")
             {
-                throw new ExternalException(errMesg, -1610349307);
+                throw new ExternalException(errMesg, (int)ErrorCodes.ERROR_SOA_0300_X);
             }
         }
     }

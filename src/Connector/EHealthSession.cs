@@ -399,7 +399,7 @@ namespace EHealthConnector.Connector {
 				|| category == TechnicalConnectorExceptionValues.ERROR_EID_NULL
 				|| category == TechnicalConnectorExceptionValues.ERROR_EID_READ
 				|| category == TechnicalConnectorExceptionValues.ERROR_EID_RUNTIME) {
-				throw new ExternalException(e.getMessage(), unchecked((int)0xA0040300));
+				throw new ExternalException(e.getMessage(), (int)ErrorCodes.ERROR_EID);
 			}
 			if (category == TechnicalConnectorExceptionValues.ERROR_GENERAL) {
 				string message = e.getMessage();
@@ -410,12 +410,12 @@ namespace EHealthConnector.Connector {
 				// exception's message. If that wording changes, the failure falls through to the
 				// general code.
 				if (e.getCause() != null && e.getCause().Message == "Error while loading the KeyStore") {
-					throw new ExternalException(e.getMessage(), unchecked((int)0xA0040400));
+					throw new ExternalException(e.getMessage(), (int)ErrorCodes.ERROR_LOADING_KEYSTORE);
 				}
 			}
 			// Every category not handled above, including general errors without a keystore cause,
 			// ends here with the general HRESULT.
-			throw new ExternalException(e.getMessage(), unchecked((int)0xA0040200));
+			throw new ExternalException(e.getMessage(), (int)ErrorCodes.ERROR_GENERAL);
 		}
 
 		private global::NLog.Logger _logger = global::EHealthConnector.Common.LogManager.GetLogger();
@@ -651,7 +651,7 @@ namespace EHealthConnector.Connector {
 			} catch (Exception e) {
 				// Non-connector failures in the eID path become the general HRESULT, so COM
 				// callers see an error here and not false.
-				throw new ExternalException(e.Message, unchecked((int)0xA0040200));
+				throw new ExternalException(e.Message, (int)ErrorCodes.ERROR_GENERAL);
 			} finally {
 				Directory.SetCurrentDirectory(currDir);
 			}

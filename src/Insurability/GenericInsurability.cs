@@ -21,7 +21,7 @@ namespace EHealthConnector.Insurability
         /// HRESULT-style code handed to COM callers with every ExternalException raised by the
         /// national-number lookup.
         /// </summary>
-        private const int ConnectorErrorCode = -1610350080;
+        private const int ConnectorErrorCode = (int)ErrorCodes.ERROR_GENERAL;
 
         #region Constructors
 

@@ -86,11 +86,11 @@ namespace EHealthConnector.Medschema {
                 ErrorHandling.ThrowSoaError(f);
                 // Reached only if ThrowSoaError returns. The SOAP fault is then reported with the
                 // same HRESULT as generic errors.
-                throw new ExternalException(f.getMessage(), -1610350080);
+                throw new ExternalException(f.getMessage(), (int)ErrorCodes.ERROR_GENERAL);
             }
             catch (Exception e) {
                 // generic exceptions
-                throw new ExternalException(e.Message, -1610350080);
+                throw new ExternalException(e.Message, (int)ErrorCodes.ERROR_GENERAL);
             }
 
             return returnMedicatieSchema;

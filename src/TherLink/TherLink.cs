@@ -116,7 +116,7 @@ namespace EHealthConnector.TherLink
             if (errors.Length != 0)
             {
                 // All therapeutic link errors share one HRESULT, separate from the consent code.
-                throw new ExternalException(errors.ToString(), -1610349301);
+                throw new ExternalException(errors.ToString(), (int)ErrorCodes.ERROR_THERLINK);
             }
             return putTherapeuticLinkResponse;
         }
@@ -147,7 +147,7 @@ namespace EHealthConnector.TherLink
 
             if (errors.Length != 0)
             {
-                throw new ExternalException(errors.ToString(), -1610349301);
+                throw new ExternalException(errors.ToString(), (int)ErrorCodes.ERROR_THERLINK);
             }
             return revokeTherapeuticLinkResponse;
         }
@@ -178,7 +178,7 @@ namespace EHealthConnector.TherLink
 
             if (errors.Length != 0)
             {
-                throw new ExternalException(errors.ToString(), -1610349301);
+                throw new ExternalException(errors.ToString(), (int)ErrorCodes.ERROR_THERLINK);
             }
             return response;
         }

@@ -104,7 +104,7 @@ namespace EHealthConnector.WsConsent
             if (errors.Length != 0)
             {
                 // Consent errors share one HRESULT with the get request below.
-                throw new ExternalException(errors.ToString(), -1610349302);
+                throw new ExternalException(errors.ToString(), (int)ErrorCodes.ERROR_CONSENT);
             }
             return putPatientConsentResponse;
         }
@@ -125,7 +125,7 @@ namespace EHealthConnector.WsConsent
 
             if (errors.Length != 0)
             {
-                throw new ExternalException(errors.ToString(), -1610349302);
+                throw new ExternalException(errors.ToString(), (int)ErrorCodes.ERROR_CONSENT);
             }
             return getPatientConsentResponse;
         }

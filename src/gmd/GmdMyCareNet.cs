@@ -101,13 +101,13 @@ namespace EHealthConnector.gmd
                 ErrorHandling.ThrowSoaError(ex);
                 // Both catch blocks use the same HRESULT, so COM callers get one error code and
                 // tell failures apart by the message.
-                throw new ExternalException(ex.getMessage(), -1610350080);
+                throw new ExternalException(ex.getMessage(), (int)ErrorCodes.ERROR_GENERAL);
             }
             catch (Exception ex)
             {
                 // Any other failure, including a missing response message, reaches the COM caller
                 // as this one error code.
-                throw new ExternalException(ex.Message, -1610350080);
+                throw new ExternalException(ex.Message, (int)ErrorCodes.ERROR_GENERAL);
             }
         }
 

@@ -589,11 +589,11 @@ namespace EHealthConnector.tarifering
                 // A SOAP fault is also written to the error file before being rethrown. Other
                 // exceptions are rethrown with only their message and no file.
                 File.WriteAllText(vRequestErrorTxtFilePath, aE.ToString());
-                throw new ExternalException(aE.ToString(), -1610349306);
+                throw new ExternalException(aE.ToString(), (int)ErrorCodes.ERROR_SOAP_ETAR);
             }
             catch (Exception e)
             {
-                throw new ExternalException(e.Message, -1610349304);
+                throw new ExternalException(e.Message, (int)ErrorCodes.ERROR_GENERAL_ETAR);
             }
 
             var vMarshallerHelper = new MarshallerHelper(typeof (TarificationConsultationResponse),
@@ -630,7 +630,7 @@ namespace EHealthConnector.tarifering
             var vSb = new StringBuilder();
             // Default code for service-reported errors. It is changed below only when an error
             // value is not numeric.
-            var vCode = -1610349305;
+            var vCode = (int)ErrorCodes.ERROR_XML_ETAR;
             //zijn er soap fouten?
 
             if ((vAcknowledgeType != null) && (vAcknowledgeType.getErrors() != null))
@@ -662,7 +662,7 @@ namespace EHealthConnector.tarifering
                             // A non-numeric code switches the exception code for the whole
                             // message. The raw value is appended, and the remaining codes of this
                             // error entry are skipped.
-                            vCode = -1610349303;
+                            vCode = (int)ErrorCodes.ERROR_UNKNOWN_XML_ETAR;
                             vSb.Append(vCdErrorType.getValue());
                             break;
                         }
