@@ -728,7 +728,7 @@ namespace EHealthConnector.Connector {
 		}
 
 		private DateTime ConvertFromJavaCalendar(java.util.Calendar JavaDate) {
-			return Convert.ToDateTime((object)JavaDate.getTime());
+			return Convert.ToDateTime(JavaDate.getTime());
 		}
 
 		private DateTime GetEndTimeFromSaml() {

@@ -219,7 +219,7 @@ namespace EHealthConnector.Insurability
                     GeneralSituationType generalSituation = aResponse.getResponse().getInsurabilityResponseDetail().getGeneralSituation();
                     if (generalSituation.getEvent() != null)
                     {
-                        EventType eventType = (EventType)generalSituation.getEvent();
+                        EventType eventType = generalSituation.getEvent();
                         // CHANGE_DURING and MULTIPLE fill TransferList the same way; only the
                         // event code differs. If transfers are null, TransferList keeps its
                         // earlier contents.
@@ -241,7 +241,7 @@ namespace EHealthConnector.Insurability
                                     // a new Transfer; any direction other than FROM_OTHER_IO
                                     // counts as TO_OTHER_IO.
                                     if (transferType.getDirection() != null)
-                                        if (((TransferDirectionType)transferType.getDirection()) == TransferDirectionType.FROM_OTHER_IO)
+                                        if (transferType.getDirection() == TransferDirectionType.FROM_OTHER_IO)
                                             GenSituation.TransferList[nTransfer].Direction = EDirectionType.DT_FROM_OTHER_IO;
                                         else
                                             GenSituation.TransferList[nTransfer].Direction = EDirectionType.DT_TO_OTHER_IO;
@@ -266,7 +266,7 @@ namespace EHealthConnector.Insurability
                                     TransferType transferType = (TransferType)it.next();
                                     GenSituation.TransferList[nTransfer] = new Transfer();
                                     if (transferType.getDirection() != null)
-                                        if (((TransferDirectionType)transferType.getDirection()) == TransferDirectionType.FROM_OTHER_IO)
+                                        if (transferType.getDirection() == TransferDirectionType.FROM_OTHER_IO)
                                             GenSituation.TransferList[nTransfer].Direction = EDirectionType.DT_FROM_OTHER_IO;
                                         else
                                             GenSituation.TransferList[nTransfer].Direction = EDirectionType.DT_TO_OTHER_IO;

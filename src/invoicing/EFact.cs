@@ -163,7 +163,7 @@ namespace EHealthConnector.invoicing
 			bool test;
 			// Any environment other than "prd", including a missing setting, marks the request as
 			// a test.
-			if (((Configuration)ConfigFactory.getConfigValidator()).getProperty("environment") == "prd")
+			if (ConfigFactory.getConfigValidator().getProperty("environment") == "prd")
 			{
 				test = false;
 			}

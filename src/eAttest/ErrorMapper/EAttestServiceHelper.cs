@@ -36,7 +36,7 @@ namespace EHealthConnector.eAttest.ErrorMapper
 			EAttestRejection eAttestRejection = new EAttestRejection
 			{
 				Code        = 0,
-				CeCode      = int.Parse(((be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET) r.getCds().get(0)).getValue()),
+				CeCode      = int.Parse(cause.getValue()),
 				Description = r.getDescription()?.getValue(),
 				TransactionIndex = FindTransactionIndex(errorNav),
 				TransactionType  = errorNav == null || FindCgd(errorNav) == null ? TransactionType.GENERAL : TransactionType.CGD
@@ -106,16 +106,16 @@ namespace EHealthConnector.eAttest.ErrorMapper
 
 			// IKVM hands back Java collections, so each one is copied to an object[] before LINQ
 			// can iterate it.
-			foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType folderType in ((object[]) l.getFolders().toArray()).Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType>())
+			foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType folderType in l.getFolders().toArray().Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType>())
 			{
-				foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.TransactionType transactionType in (from object aT in (object[]) folderType.getTransactions().toArray() select aT).Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.TransactionType>())
+				foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.TransactionType transactionType in folderType.getTransactions().toArray().Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.TransactionType>())
 				{
 					// A transaction carrying an "invoicingnumber" item is taken to be a
 					// reimbursement, and it is left out of the result entirely.
 					bool isReimbursement = false;
 					var  prestatieResponse = new EAttestPrestatieResponse();
 
-					foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ItemType itemType in (from object aT in (object[]) transactionType.getItem().toArray() select aT).Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ItemType>())
+					foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ItemType itemType in transactionType.getItem().toArray().Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ItemType>())
 					{
 						// Items are matched on both the cd value and its scheme, so a "fee" item
 						// in the plain CD-ITEM scheme is ignored.
@@ -133,7 +133,7 @@ namespace EHealthConnector.eAttest.ErrorMapper
 							if (itemType.getCds()?.toArray()?.Cast <be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDITEM>().Any(aX => aX.getValue().Equals("fee") && (aX.getS() == be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDITEMschemes.CD_ITEM_MYCARENET)) == true)
 							{
 								// Converting to float can lose precision on decimal amounts.
-								prestatieResponse.LegalGrantFee = ((java.lang.Number) itemType.getCost().getDecimal()).floatValue();
+								prestatieResponse.LegalGrantFee = itemType.getCost().getDecimal().floatValue();
 							}
 
 							if (itemType.getCds()?.toArray()?.Cast <be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDITEM>().Any(aX => aX.getValue().Equals("encounterdatetime") && (aX.getS() == be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDITEMschemes.CD_ITEM)) == true)
@@ -173,9 +173,9 @@ namespace EHealthConnector.eAttest.ErrorMapper
 
 			// Each content code fills a single field, and when a scheme appears more than once the
 			// last value wins.
-			foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ContentType contentType in ((object[]) aItem.getContents().toArray()).Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ContentType>())
+			foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ContentType contentType in aItem.getContents().toArray().Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ContentType>())
 			{
-				foreach (be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENT c in ((object[]) contentType.getCds().toArray()).Where(aX => aX is be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENT).Cast <be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENT>())
+				foreach (be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENT c in contentType.getCds().toArray().Where(aX => aX is be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENT).Cast <be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENT>())
 				{
 					if (c.getS() == be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENTschemes.CD_NIHDI)
 					{
@@ -253,16 +253,13 @@ namespace EHealthConnector.eAttest.ErrorMapper
 
 				if (result != null)
 				{
-					var transactionIndexHolder = new XPathNavigator[result.Count];
-
 					if (result.Count > 0)
 					{
 						result.MoveNext();
-						transactionIndexHolder[0] = result.Current.Clone();
 						// Turns the KMEHR id into a 0-based transaction index, so ID-KMEHR 2 gives
 						// 0 and 3 gives 1. This rests on the request numbering its transactions
 						// from 2. A non-integer id throws here.
-						return transactionIndexHolder[0].ValueAsInt - 2;
+						return result.Current.ValueAsInt - 2;
 					}
 				}
 			}
