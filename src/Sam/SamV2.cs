@@ -11,7 +11,6 @@ using EHealthConnector.Common;
 using EHealthConnector.gmd;
 using EHealthConnector.Util.Logging;
 using org.joda.time;
-using FindAmpResponseType = be.fgov.ehealth.dics.protocol.v5.FindAmpResponse;
 
 namespace EHealthConnector.Sam
 {
@@ -108,7 +107,7 @@ namespace EHealthConnector.Sam
             HandleRequest(aLanguage, aSearchResults, aResponse, tFindAmpRequest);
         }
 
-        private void HandleAmp(BrasarenLanguage aLanguage, string aNamePart, List<SamV2ResultItem> aSearchResults, SamV2Response aSearchResult)
+        private void HandleAmp(BrasarenLanguage aLanguage, string aNamePart, List<SamV2ResultItem> aSearchResults, SamV2Response aResponse)
         {
             var tFindAmpRequest = new FindAmpRequest();
             tFindAmpRequest.setId(IdGeneratorFactory.getIdGenerator("xsid").generateId());
@@ -118,10 +117,10 @@ namespace EHealthConnector.Sam
             tByProductType.setAnyNamePart(aNamePart);
 
             tFindAmpRequest.setFindByProduct(tByProductType);
-            HandleRequest(aLanguage, aSearchResults, aSearchResult, tFindAmpRequest);
+            HandleRequest(aLanguage, aSearchResults, aResponse, tFindAmpRequest);
         }
 		
-		private void HandleVmp(BrasarenLanguage aLanguage, string aVmpCode, List<SamV2VmpResultItem> aSearchResults, SamV2Response aSearchResult)
+		private void HandleVmp(BrasarenLanguage aLanguage, string aVmpCode, List<SamV2VmpResultItem> aSearchResults, SamV2Response aResponse)
         {
             var tFindVmpRequest = new FindVmpRequest();
             tFindVmpRequest.setId(IdGeneratorFactory.getIdGenerator("xsid").generateId());
@@ -133,12 +132,12 @@ namespace EHealthConnector.Sam
             tByVmpType.setVmpCode(java.lang.Integer.valueOf(aVmpCode));
 
             tFindVmpRequest.setFindByProduct(tByVmpType);
-			HandleRequest(aLanguage, aSearchResults, aSearchResult, tFindVmpRequest);
+			HandleRequest(aLanguage, aSearchResults, aResponse, tFindVmpRequest);
         }
 
         private void HandleRequest(BrasarenLanguage aLanguage, List<SamV2ResultItem> aSearchResults, SamV2Response aResponse, FindAmpRequest aFindAmpRequest)
         {
-            FindAmpResponseType tResponse = null;
+            FindAmpResponse tResponse = null;
             Guid tGuid = Guid.NewGuid();
 
             try
@@ -178,17 +177,17 @@ namespace EHealthConnector.Sam
             while (tListIterator.hasNext())
             {
                 var consultAmpTypeItem = (ConsultAmpType)tListIterator.next();
-                var ampPsListIterator = consultAmpTypeItem.getAmpps()?.listIterator();
-                while(ampPsListIterator != null && ampPsListIterator.hasNext())
+                var amppListIterator = consultAmpTypeItem.getAmpps()?.listIterator();
+                while(amppListIterator != null && amppListIterator.hasNext())
                 {
-                    var ampPsItem = (ConsultAmppType) ampPsListIterator.next();
+                    var amppItem = (ConsultAmppType) amppListIterator.next();
                     // The first non-empty text wins: package prescription name, package abbreviated
                     // name, then the product's prescription, abbreviated and plain names.
                     // ExtractText returns "" rather than null when a text list has no entry in the
                     // requested language, so such a name is passed over like a missing one.
-                    var prescriptionName = new[] { ExtractText(ampPsItem.getPrescriptionName(), aLanguage), ExtractText(ampPsItem.getAbbreviatedName(), aLanguage), ExtractText(consultAmpTypeItem.getPrescriptionName(), aLanguage), ExtractText(consultAmpTypeItem.getAbbreviatedName(), aLanguage), ExtractText(consultAmpTypeItem.getName(), aLanguage) }.FirstOrDefault(t => !string.IsNullOrEmpty(t)) ?? "";
+                    var prescriptionName = new[] { ExtractText(amppItem.getPrescriptionName(), aLanguage), ExtractText(amppItem.getAbbreviatedName(), aLanguage), ExtractText(consultAmpTypeItem.getPrescriptionName(), aLanguage), ExtractText(consultAmpTypeItem.getAbbreviatedName(), aLanguage), ExtractText(consultAmpTypeItem.getName(), aLanguage) }.FirstOrDefault(t => !string.IsNullOrEmpty(t)) ?? "";
 
-                    var dmppsListIterator = ampPsItem.getDmpps().listIterator();
+                    var dmppsListIterator = amppItem.getDmpps().listIterator();
                     while (dmppsListIterator.hasNext())
                     {
                         // The SamId is checked again for each package, so a blank value from the
@@ -221,11 +220,11 @@ namespace EHealthConnector.Sam
                                         CodeType = consultDmppTypeItem.getCodeType(),
                                         VmpCode = $"{consultAmpTypeItem.getVmpCode()}",
                                         ProductId = consultDmppTypeItem.getProductId(),
-                                        Count = ampPsItem.getPackDisplayValue(),
+                                        Count = amppItem.getPackDisplayValue(),
                                         OfficialName = consultAmpTypeItem.getOfficialName(),
                                         Name = prescriptionName,
-                                        Available = ampPsItem.getSupplyProblem() == null || ampPsItem.getSupplyProblem() != null && ampPsItem.getSupplyProblem().getExpectedEndOn() != null && ampPsItem.getSupplyProblem().getExpectedEndOn().isBeforeNow(),
-                                        OutOfMarket = ampPsItem.getStatus() != "AUTHORIZED",
+                                        Available = amppItem.getSupplyProblem() == null || amppItem.getSupplyProblem() != null && amppItem.getSupplyProblem().getExpectedEndOn() != null && amppItem.getSupplyProblem().getExpectedEndOn().isBeforeNow(),
+                                        OutOfMarket = amppItem.getStatus() != "AUTHORIZED",
                                         Reimbursable = consultDmppTypeItem.isReimbursable()?.booleanValue() ?? false,
                                         SamV2ResultType = SamV2ResultType.PRODUCT
                                     });
@@ -302,10 +301,10 @@ namespace EHealthConnector.Sam
                 return null;
             }
 
-            var tTextType = aInput.getTexts().iterator();
-            while (tTextType.hasNext())
+            var tTextIterator = aInput.getTexts().iterator();
+            while (tTextIterator.hasNext())
             {
-                var item = (Text) tTextType.next();
+                var item = (Text) tTextIterator.next();
                 switch (aLanguage)
                 {
                     case BrasarenLanguage.LANG_NL:
@@ -327,13 +326,13 @@ namespace EHealthConnector.Sam
             return "";
         }
 
-        private string[] ExtractRealActualIngredients(BrasarenLanguage aLanguage, java.util.List aGetAmpComponents)
+        private string[] ExtractRealActualIngredients(BrasarenLanguage aLanguage, java.util.List aAmpComponents)
         {
             var tIngredients = new List<string>();
-            if (aGetAmpComponents.size() > 0)
+            if (aAmpComponents.size() > 0)
             {
 
-                foreach (var tAmpComponentObject in aGetAmpComponents.toArray())
+                foreach (var tAmpComponentObject in aAmpComponents.toArray())
                 {
                     var tAmpComponentType = tAmpComponentObject as ConsultAmpComponentType;
                     if (tAmpComponentType != null)
@@ -358,13 +357,13 @@ namespace EHealthConnector.Sam
             return tIngredients.ToArray();
         }
 
-        private string[] ExtractForms(BrasarenLanguage aLanguage, java.util.List aGetAmpComponents)
+        private string[] ExtractForms(BrasarenLanguage aLanguage, java.util.List aAmpComponents)
         {
             var tForms = new List<string>();
-            if (aGetAmpComponents.size() > 0)
+            if (aAmpComponents.size() > 0)
             {
 
-                foreach (var tAmpComponentObject in aGetAmpComponents.toArray())
+                foreach (var tAmpComponentObject in aAmpComponents.toArray())
                 {
                     var tAmpComponentType = tAmpComponentObject as ConsultAmpComponentType;
                     if (tAmpComponentType != null)

@@ -115,7 +115,7 @@ namespace EHealthConnector.gmd
         ///     Creates a <see cref="TransactionCD" /> for a DMGv2 request
         /// </summary>
         /// <returns><see cref="TransactionCD" />TransactionCD</returns>
-        private static TransactionCD CreateTransactionType()
+        private static TransactionCD CreateTransactionCd()
         {
             // The transaction code is gmd in the CD-TRANSACTION-MYCARENET scheme, at scheme
             // version 1.0.
@@ -235,13 +235,13 @@ namespace EHealthConnector.gmd
         private static be.fgov.ehealth.messageservices.core.v1.TransactionType CreateMyCarenetTransactionType(
             System.DateTime aDate)
         {
-            be.fgov.ehealth.messageservices.core.v1.TransactionType cdTransactionType = new be.fgov.ehealth.messageservices.core.v1.ObjectFactory().createTransactionType();
+            be.fgov.ehealth.messageservices.core.v1.TransactionType transactionType = new be.fgov.ehealth.messageservices.core.v1.ObjectFactory().createTransactionType();
             // The consult date becomes the transaction begin date, and the same date is passed
             // separately as begindate in CreateGmf.
-            cdTransactionType.getCds().add(CreateTransactionType());
-            cdTransactionType.setBegindate(ToDatetime(aDate));
+            transactionType.getCds().add(CreateTransactionCd());
+            transactionType.setBegindate(ToDatetime(aDate));
 
-            return cdTransactionType;
+            return transactionType;
         }
 
         /// <summary>
@@ -269,14 +269,12 @@ namespace EHealthConnector.gmd
             {
                 foreach (var folder in aKmehrmessage.getFolders().ToEnumerable<Folder>())
                 {
-                    foreach (var item in folder.getTransactions().ToEnumerable<Transaction>())
+                    foreach (var transaction in folder.getTransactions().ToEnumerable<Transaction>())
                     {
-                        // Despite the names, the middle loop walks the transactions and this loop
-                        // walks the items inside each transaction.
-                        foreach (var transaction in item.getItem().ToEnumerable<Item>())
+                        foreach (var item in transaction.getItem().ToEnumerable<Item>())
                         {
                         
-                            foreach (var itemCd in transaction.getCds().ToEnumerable<ItemCD>())
+                            foreach (var itemCd in item.getCds().ToEnumerable<ItemCD>())
                             {
                                 // IKVM exposes the Java enum constants as single instances, so
                                 // comparing references is enough to match the scheme. The value
@@ -287,7 +285,7 @@ namespace EHealthConnector.gmd
                                     // Only the first content of the first gmdmanager item is read,
                                     // because the method returns inside this loop. Later contents
                                     // and items are never looked at.
-                                    foreach (var content in transaction.getContents()
+                                    foreach (var content in item.getContents()
                                         .ToEnumerable<Content>())
                                     {
                                         //de eerste hcParty is de huisarts

@@ -101,7 +101,7 @@ namespace EHealthConnector.tarifering
         /// <summary>
         /// Patterns are tried in order, and the first match wins. More specific paths must stay
         /// before their general parents. For example, 5 and 6 must come before 7, 5 to 9 before 10,
-        /// 11 to 16 before 17, and everything before 18. Otherwise a deep error would be classed
+        /// 11 to 18 before 19, and everything before 20. Otherwise a deep error would be classed
         /// under its parent. Inserting or reordering entries shifts every later class value.
         /// </summary>
         private readonly string[] _sPatterns =
@@ -119,13 +119,13 @@ namespace EHealthConnector.tarifering
             ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'author'.*", // 11
             ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'content'.+local-name().*=.*'date'.*", // 12
             ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'cd'.+S.*=.*'CD-NIHDI'.*", // 13
-            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'item'.+local-name().*=.*'cd'.+'justification'.*", // 13_2
-            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'item'.+local-name().*=.*'cd'.+'gmdmanager'.*", // 13_3
-            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'cd'.+S.*=.*'CD-NIHDI-RELATEDSERVICE'.*", // 14
-            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'cd'.+S.*=.*'CD-ISO-3950'.*", // 15
-            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'cd'.*", // 16
-            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.*", // 17
-            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.*" // 18
+            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'item'.+local-name().*=.*'cd'.+'justification'.*", // 14
+            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'item'.+local-name().*=.*'cd'.+'gmdmanager'.*", // 15
+            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'cd'.+S.*=.*'CD-NIHDI-RELATEDSERVICE'.*", // 16
+            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'cd'.+S.*=.*'CD-ISO-3950'.*", // 17
+            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.+local-name().*=.*'cd'.*", // 18
+            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.+local-name().*=.*'transaction'.*", // 19
+            ".*local-name().*=.*'RetrieveTransactionRequest'.+local-name().*=.*'select'.*" // 20
         };
 
         /// <summary>
@@ -162,16 +162,16 @@ namespace EHealthConnector.tarifering
             {
                 foreach (ETarBehandeling vBehandeling in _eTarPatient.ETarBehandelingsLijst)
                 {
-                    foreach (ETarReturnPrestatie vRetrunPrestatie in _eTarReturn.ETarPrestatieLijst)
+                    foreach (ETarReturnPrestatie vReturnPrestatie in _eTarReturn.ETarPrestatieLijst)
                     {
                         // Ordinal string equality. A code that was left out of the request and is
                         // absent from the response counts as a match.
-                        if ((vBehandeling.Nihdi == vRetrunPrestatie.Nihdi) &&
-                            ((vBehandeling.NihdiRelated ?? "") == (vRetrunPrestatie.NihdiRelated ?? "")) &&
-                            ((vBehandeling.Iso3950 ?? "") == (vRetrunPrestatie.Iso3950 ?? "")) && (vRetrunPrestatie.LongPointer == 0))
+                        if ((vBehandeling.Nihdi == vReturnPrestatie.Nihdi) &&
+                            ((vBehandeling.NihdiRelated ?? "") == (vReturnPrestatie.NihdiRelated ?? "")) &&
+                            ((vBehandeling.Iso3950 ?? "") == (vReturnPrestatie.Iso3950 ?? "")) && (vReturnPrestatie.LongPointer == 0))
                         {
-                            vRetrunPrestatie.LongPointer = vBehandeling.LongPointer;
-                            vRetrunPrestatie.PrestatieId = vBehandeling.PrestatieId;
+                            vReturnPrestatie.LongPointer = vBehandeling.LongPointer;
+                            vReturnPrestatie.PrestatieId = vBehandeling.PrestatieId;
                             // Stop after one claim so that a single treatment never takes over
                             // several identical results.
                             break;
@@ -286,7 +286,7 @@ namespace EHealthConnector.tarifering
 
             // ETarBehandelingsLijst must not be null here, unlike in MatchIdentifiers, which does
             // check it.
-            foreach (ETarBehandeling vETarBehandelingsLijst in _eTarPatient.ETarBehandelingsLijst)
+            foreach (ETarBehandeling vBehandeling in _eTarPatient.ETarBehandelingsLijst)
             {
                 var vHeading = new ItemType();
 
@@ -308,42 +308,42 @@ namespace EHealthConnector.tarifering
 
                 // Empty or missing codes are left out of the claim rather than sent as empty
                 // values. Leaving out a code also affects the later matching in MatchIdentifiers.
-                if ((vETarBehandelingsLijst.Nihdi != null) && (!vETarBehandelingsLijst.Nihdi.isEmpty()))
+                if ((vBehandeling.Nihdi != null) && (!vBehandeling.Nihdi.isEmpty()))
                 {
                     var vContent = new ContentType();
 
                     var vContentCd = new CDCONTENT();
                     vContentCd.setS(CDCONTENTschemes.CD_NIHDI);
                     vContentCd.setSV("1.0");
-                    vContentCd.setValue(vETarBehandelingsLijst.Nihdi);
+                    vContentCd.setValue(vBehandeling.Nihdi);
 
                     vContent.getCds().add(vContentCd);
 
                     vHeading.getContents().add(vContent);
                 }
 
-                if ((vETarBehandelingsLijst.NihdiRelated != null) && (!vETarBehandelingsLijst.NihdiRelated.isEmpty()))
+                if ((vBehandeling.NihdiRelated != null) && (!vBehandeling.NihdiRelated.isEmpty()))
                 {
                     var vContent = new ContentType();
 
                     var vContentCd = new CDCONTENT();
                     vContentCd.setS(CDCONTENTschemes.CD_NIHDI_RELATEDSERVICE);
                     vContentCd.setSV("1.0");
-                    vContentCd.setValue(vETarBehandelingsLijst.NihdiRelated);
+                    vContentCd.setValue(vBehandeling.NihdiRelated);
 
                     vContent.getCds().add(vContentCd);
 
                     vHeading.getContents().add(vContent);
                 }
 
-                if ((vETarBehandelingsLijst.Iso3950 != null) && (!vETarBehandelingsLijst.Iso3950.isEmpty()))
+                if ((vBehandeling.Iso3950 != null) && (!vBehandeling.Iso3950.isEmpty()))
                 {
                     var vContent = new ContentType();
 
                     var vContentCd = new CDCONTENT();
                     vContentCd.setS(CDCONTENTschemes.CD_ISO_3950);
                     vContentCd.setSV("1.0");
-                    vContentCd.setValue(vETarBehandelingsLijst.Iso3950);
+                    vContentCd.setValue(vBehandeling.Iso3950);
 
                     vContent.getCds().add(vContentCd);
 
@@ -387,26 +387,26 @@ namespace EHealthConnector.tarifering
                      (_eTarPatient.MutualistischAansluitingsnummer != null) &&
                      (!_eTarPatient.MutualistischAansluitingsnummer.isEmpty()))
             {
-                var vE = new MemberinsuranceType();
-                vE.setMembership(_eTarPatient.MutualistischAansluitingsnummer);
+                var vMembership = new MemberinsuranceType();
+                vMembership.setMembership(_eTarPatient.MutualistischAansluitingsnummer);
 
 
-                var vEId = new IDINSURANCE();
-                vEId.setSV("1.1");
-                vEId.setS(IDINSURANCEschemes.ID_INSURANCE);
-                vEId.setValue(_eTarPatient.NrVerzekering);
+                var vInsuranceId = new IDINSURANCE();
+                vInsuranceId.setSV("1.1");
+                vInsuranceId.setS(IDINSURANCEschemes.ID_INSURANCE);
+                vInsuranceId.setValue(_eTarPatient.NrVerzekering);
 
-                vE.setId(vEId);
-                vOut.setInsurancymembership(vE);
+                vMembership.setId(vInsuranceId);
+                vOut.setInsurancymembership(vMembership);
 
-                var voTryGender = new SexType();
+                var voSex = new SexType();
                 var vCdSex = new CDSEX();
                 vCdSex.setS("CD-SEX");
                 vCdSex.setSV("1.0");
                 vCdSex.setValue(KmehrConversion.getSexValue(_eTarPatient.Sex));
 
-                voTryGender.setCd(vCdSex);
-                vOut.setSex(voTryGender);
+                voSex.setCd(vCdSex);
+                vOut.setSex(voSex);
             }
 
             return vOut;
@@ -419,35 +419,34 @@ namespace EHealthConnector.tarifering
         private AuthorType CreateAuthorType()
         {
             var vOut = new AuthorType();
-            var vHcpArtyType = new HcpartyType();
-            vHcpArtyType.setFamilyname(_lastname);
-            vHcpArtyType.setFirstname(_firstname);
+            var vHcpartyType = new HcpartyType();
+            vHcpartyType.setFamilyname(_lastname);
+            vHcpartyType.setFirstname(_firstname);
 
             var vNihiiType = new IDHCPARTY();
             vNihiiType.setS(IDHCPARTYschemes.ID_HCPARTY);
             vNihiiType.setSV("1.0");
             vNihiiType.setValue(_nihii);
 
-            vHcpArtyType.getIds().add(vNihiiType);
+            vHcpartyType.getIds().add(vNihiiType);
 
             var vNissType = new IDHCPARTY();
             vNissType.setS(IDHCPARTYschemes.INSS);
             vNissType.setSV("1.0");
             vNissType.setValue(_niss);
 
-            vHcpArtyType.getIds().add(vNissType);
+            vHcpartyType.getIds().add(vNissType);
 
             var voRoleType = new CDHCPARTY();
             voRoleType.setS(CDHCPARTYschemes.CD_HCPARTY);
             voRoleType.setSV("1.3");
 
-            var aQuality = _quality;
 
-            voRoleType.setValue(aQuality);
+            voRoleType.setValue(_quality);
 
-            vHcpArtyType.getCds().add(voRoleType);
+            vHcpartyType.getCds().add(voRoleType);
 
-            vOut.getHcparties().add(vHcpArtyType);
+            vOut.getHcparties().add(vHcpartyType);
 
             return vOut;
         }
@@ -515,12 +514,12 @@ namespace EHealthConnector.tarifering
             // name calls DateTime.Now separately, so the names of one call can differ if a second
             // boundary passes between them.
             var vWorkingDirectory = Path.GetTempPath() + @"ObsaNor/EHealth/";
-            var vTransactionTimeRequestXmlFilePath = vWorkingDirectory + @"transactionRequest_" + _nihii + "_" +
+            var vTransactionRequestXmlFilePath = vWorkingDirectory + @"transactionRequest_" + _nihii + "_" +
                                                      _eTarPatient.PatientId + "_" + DateTime.Now.ToString("ddMMHHmmss") +
                                                      "." + "xml";
             var vSendRequestXmlFilePath = vWorkingDirectory + @"sendRequest_" + _nihii + "_" + _eTarPatient.PatientId +
                                           "_" + DateTime.Now.ToString("ddMMHHmmss") + "." + "xml";
-            var vTransactionTimeResponseXmlFilePath = vWorkingDirectory + @"transactionResponse_" + _nihii + "_" +
+            var vTransactionResponseXmlFilePath = vWorkingDirectory + @"transactionResponse_" + _nihii + "_" +
                                                       _eTarPatient.PatientId + "_" +
                                                       DateTime.Now.ToString("ddMMHHmmss") +
                                                       "." + "xml";
@@ -539,9 +538,9 @@ namespace EHealthConnector.tarifering
             // The schema version is written into the inner transaction before it is serialised to
             // bytes. It must happen before toByteArray, or it would not be part of the sent
             // payload.
-            var vE = AddMessageProtocolSchemaVersion(vRetrieveTransactionRequest, "1.16");
+            var vRequestElement = AddMessageProtocolSchemaVersion(vRetrieveTransactionRequest, "1.16");
 
-            var vTransactionTimeRequestBytes = ConnectorXmlUtils.toByteArray(vE);
+            var vTransactionRequestBytes = ConnectorXmlUtils.toByteArray(vRequestElement);
 
             var vBuilder = TarificationRequestBuilderFactory.getRequestObjectBuilder();
             var vRouting = CreateRouting();
@@ -549,7 +548,7 @@ namespace EHealthConnector.tarifering
             var vId = IdGeneratorFactory.getIdGenerator("xsid").generateId();
 
             var vTarificationConsultationRequest = vBuilder.buildConsultationRequest(vRouting,
-                vTransactionTimeRequestBytes, vId);
+                vTransactionRequestBytes, vId);
 
             // Ties the outer message to the same timestamp used in the request id.
             vTarificationConsultationRequest.getCommonInput().setInputReference(_kmehrTime);
@@ -569,10 +568,10 @@ namespace EHealthConnector.tarifering
 
             // The XML copies are stored on the return object before sending, so they exist for
             // inspection even though a failed call never returns the object.
-            _eTarReturn.XmlTransactionRequest = ConnectorXmlUtils.toString(vE);
+            _eTarReturn.XmlTransactionRequest = ConnectorXmlUtils.toString(vRequestElement);
             _eTarReturn.XmlSendRequest = ConnectorXmlUtils.toString(vTarificationConsultationRequest);
 
-            File.WriteAllText(vTransactionTimeRequestXmlFilePath, _eTarReturn.XmlTransactionRequest);
+            File.WriteAllText(vTransactionRequestXmlFilePath, _eTarReturn.XmlTransactionRequest);
             File.WriteAllText(vSendRequestXmlFilePath, _eTarReturn.XmlSendRequest);
 
             TarificationSessionService vTarificationSessionService =
@@ -607,13 +606,13 @@ namespace EHealthConnector.tarifering
             var vMappedBlob =
                 SendRequestMapper.mapBlobTypeToBlob(vTarificationConsultationResponse.getReturn().getDetail());
             var vContentOfBlob = RequestBuilderFactory.getBlobBuilder("invoicing").checkAndRetrieveContent(vMappedBlob);
-            var vMarshallerHelper1 =
+            var vTransactionMarshallerHelper =
                 new MarshallerHelper(typeof (RetrieveTransactionResponse), typeof (RetrieveTransactionResponse));
 
             var vRetrieveTransactionResponse =
-                (RetrieveTransactionResponse) vMarshallerHelper1.toObject(vContentOfBlob);
+                (RetrieveTransactionResponse) vTransactionMarshallerHelper.toObject(vContentOfBlob);
 
-            _eTarReturn.XmlTransactionResponse = vMarshallerHelper1.toString(vRetrieveTransactionResponse);
+            _eTarReturn.XmlTransactionResponse = vTransactionMarshallerHelper.toString(vRetrieveTransactionResponse);
 
             var vAcknowledgeType = vRetrieveTransactionResponse.getAcknowledge();
             var vResponseType = vRetrieveTransactionResponse.getResponse();
@@ -625,7 +624,7 @@ namespace EHealthConnector.tarifering
             // Response copies are written before the error check, so they are kept even when
             // errors are raised below.
             File.WriteAllText(vSendResponseXmlFilePath, _eTarReturn.XmlSendResponse);
-            File.WriteAllText(vTransactionTimeResponseXmlFilePath, _eTarReturn.XmlTransactionResponse);
+            File.WriteAllText(vTransactionResponseXmlFilePath, _eTarReturn.XmlTransactionResponse);
 
             var vSb = new StringBuilder();
             // Default code for service-reported errors. It is changed below only when an error
@@ -639,23 +638,23 @@ namespace EHealthConnector.tarifering
                 for (var vI = 0; vI < vErrors.size(); vI++)
                 {
                     var vEm = (ErrorMyCarenetType) vErrors.get(vI);
-                    var verrorMyCarenetTypes = vEm.getCds();
+                    var vErrorCds = vEm.getCds();
                     var vUrl = vEm.getUrl();
                     // The class offset is added to the service's numeric code so that the caller
                     // can tell where the error applies. For example, code 42 on the 4th pattern's
                     // path gives 4042.
                     var vErrorClass = LookupErrorClass(vUrl);
-                    for (var vJ = 0; vJ < verrorMyCarenetTypes.size(); vJ++)
+                    for (var vJ = 0; vJ < vErrorCds.size(); vJ++)
                     {
-                        var vCdErrorType = (CDERRORMYCARENET) verrorMyCarenetTypes.get(vJ);
+                        var vCdErrorType = (CDERRORMYCARENET) vErrorCds.get(vJ);
 
                         // All codes are appended without separators, so several errors run
                         // together in one message string.
                         try
                         {
-                            var vErroCode = int.Parse(vCdErrorType.getValue());
-                            vErroCode = vErroCode + vErrorClass;
-                            vSb.Append(vErroCode);
+                            var vErrorCode = int.Parse(vCdErrorType.getValue());
+                            vErrorCode = vErrorCode + vErrorClass;
+                            vSb.Append(vErrorCode);
                         }
                         catch
                         {
@@ -690,20 +689,20 @@ namespace EHealthConnector.tarifering
 
             for (var vIndex = 0; vIndex < vFolder.getTransactions().size(); vIndex++)
             {
-                var vT = (KmehrTransactionType) vFolder.getTransactions().get(vIndex);
+                var vTransaction = (KmehrTransactionType) vFolder.getTransactions().get(vIndex);
 
-                for (var vJ = 0; vJ < vT.getItem().size(); vJ++)
+                for (var vJ = 0; vJ < vTransaction.getItem().size(); vJ++)
                 {
-                    var vIth = (ItemType) vT.getItem().get(vJ);
+                    var vItem = (ItemType) vTransaction.getItem().get(vJ);
 
                     // Each item's kind is taken from its first cd only.
-                    var vItemCd = (CDITEM)vIth.getCds().get(0);
+                    var vItemCd = (CDITEM)vItem.getCds().get(0);
 
                     if ("encounterdatetime"==vItemCd.getValue())
                     {
-                        if ((vIth.getContents() != null) && (!vIth.getContents().isEmpty()))
+                        if ((vItem.getContents() != null) && (!vItem.getContents().isEmpty()))
                         {
-                            var vItemO = vIth.getContents().get(0);
+                            var vItemO = vItem.getContents().get(0);
                             if (vItemO is ContentType)
                             {
                                 var vContentType = (ContentType) vItemO;
@@ -712,8 +711,7 @@ namespace EHealthConnector.tarifering
                                     // Only the first ten characters of the date text, in
                                     // year-month-day form, are parsed. Any time or zone part is
                                     // ignored, and parsing follows the current culture.
-                                    var aDatum = Convert.ToDateTime(vContentType.getDate().toString().Substring(0, 10));
-                                    _eTarReturn.ETarPrestatieLijst[vIndex].Datum = aDatum;
+                                    _eTarReturn.ETarPrestatieLijst[vIndex].Datum = Convert.ToDateTime(vContentType.getDate().toString().Substring(0, 10));
 
                                 }
                             }
@@ -721,16 +719,15 @@ namespace EHealthConnector.tarifering
                     }
                     if ("financialcontract" == vItemCd.getValue())
                     {
-                        if ((vIth.getContents() != null) && (!vIth.getContents().isEmpty()))
+                        if ((vItem.getContents() != null) && (!vItem.getContents().isEmpty()))
                         {
-                            var vItemO = vIth.getContents().get(0);
+                            var vItemO = vItem.getContents().get(0);
                             if (vItemO is ContentType)
                             {
                                 var vContentType = (ContentType)vItemO;
                                 if (vContentType.getIds() != null)
                                 {
-                                    var aContent = (IDKMEHR) vContentType.getIds().get(0);
-                                    _eTarReturn.ETarPrestatieLijst[vIndex].Financialcontract = aContent.getValue();
+                                    _eTarReturn.ETarPrestatieLijst[vIndex].Financialcontract = ((IDKMEHR) vContentType.getIds().get(0)).getValue();
                                 }
                             }
                         }
@@ -738,11 +735,11 @@ namespace EHealthConnector.tarifering
 
                     if ("refusal" == vItemCd.getValue())
                     {
-                        if ((vIth.getContents() != null) && (!vIth.getContents().isEmpty()))
+                        if ((vItem.getContents() != null) && (!vItem.getContents().isEmpty()))
                         {
-                            for (var vC = 0; vC < vIth.getContents().size(); vC++)
+                            for (var vC = 0; vC < vItem.getContents().size(); vC++)
                             {
-                                var vItemO = vIth.getContents().get(vC);
+                                var vItemO = vItem.getContents().get(vC);
                                 if (vItemO is ContentType)
                                 {
                                     var vContentType = (ContentType) vItemO;
@@ -769,8 +766,7 @@ namespace EHealthConnector.tarifering
                                     }
                                     if (vContentType.getDate() != null)
                                     {
-                                        var aDatum = Convert.ToDateTime(vContentType.getDate().toString().Substring(0, 10));
-                                        _eTarReturn.ETarPrestatieLijst[vIndex].Refusaldatum = aDatum;
+                                        _eTarReturn.ETarPrestatieLijst[vIndex].Refusaldatum = Convert.ToDateTime(vContentType.getDate().toString().Substring(0, 10));
 
                                     }
                                 }
@@ -785,33 +781,33 @@ namespace EHealthConnector.tarifering
 
                     if ("fee" == vItemCd.getValue())
                     {
-                        if(vIth.getCost()!=null)
+                        if(vItem.getCost()!=null)
                         {
                             // Amounts are narrowed to float, so decimal precision beyond float
                             // range is lost.
-                            _eTarReturn.ETarPrestatieLijst[vIndex].Fee = vIth.getCost().getDecimal().floatValue();
+                            _eTarReturn.ETarPrestatieLijst[vIndex].Fee = vItem.getCost().getDecimal().floatValue();
                         }
                     }
                     if ("reimbursement" == vItemCd.getValue())
                     {
-                        if (vIth.getCost() != null)
+                        if (vItem.getCost() != null)
                         {
-                            _eTarReturn.ETarPrestatieLijst[vIndex].Reimbursement = vIth.getCost().getDecimal().floatValue();
+                            _eTarReturn.ETarPrestatieLijst[vIndex].Reimbursement = vItem.getCost().getDecimal().floatValue();
                         }
                     }
                     if ("patientfee" == vItemCd.getValue())
                     {
-                        if (vIth.getCost() != null)
+                        if (vItem.getCost() != null)
                         {
-                            _eTarReturn.ETarPrestatieLijst[vIndex].Patientfee = vIth.getCost().getDecimal().floatValue(); ;
+                            _eTarReturn.ETarPrestatieLijst[vIndex].Patientfee = vItem.getCost().getDecimal().floatValue(); ;
                         }
                     }
 
                     if("justification" ==vItemCd.getValue())
                     {
-                        if ((vIth.getContents() != null) && (!vIth.getContents().isEmpty()))
+                        if ((vItem.getContents() != null) && (!vItem.getContents().isEmpty()))
                         {
-                            var vItemO = vIth.getContents().get(0);
+                            var vItemO = vItem.getContents().get(0);
                             if (vItemO is ContentType)
                             {
                                 var vContentType = (ContentType) vItemO;
@@ -832,11 +828,11 @@ namespace EHealthConnector.tarifering
                     // MatchIdentifiers compares against the treatments.
                     if ("claim" == vItemCd.getValue())
                     {
-                        if ((vIth.getContents() != null) && (!vIth.getContents().isEmpty()))
+                        if ((vItem.getContents() != null) && (!vItem.getContents().isEmpty()))
                         {
-                            for (var vC = 0; vC < vIth.getContents().size(); vC++)
+                            for (var vC = 0; vC < vItem.getContents().size(); vC++)
                             {
-                                var vItemO = vIth.getContents().get(vC);
+                                var vItemO = vItem.getContents().get(vC);
                                 if (vItemO is ContentType)
                                 {
                                     var vContentType = (ContentType) vItemO;
