@@ -444,9 +444,9 @@ public String GetPeriodicityString(Periodicity aPeriodicity)
     /// to five-digit codes "00001" to "00030", and the measured units from AU_CENTIMETER onward map
     /// to short text codes such as "mg" or "ml/h". A caller must not assume either format.
     /// </summary>
-    public string GetAdministrationUnitString(AdministrationUnit aDministrationUnit)
+    public string GetAdministrationUnitString(AdministrationUnit aAdministrationUnit)
     {
-        switch (aDministrationUnit)
+        switch (aAdministrationUnit)
         {
             // AU5_ML gives "00001", while plain AU_ML gives "00016", so the two enum members are
             // not interchangeable.

@@ -80,7 +80,7 @@ namespace EHealthConnector.recipe
             header.setStandard(standaard);
             // The message id is the prescriber's Nihii, a dot, then a generated id, for example
             // "12345678.abc".
-            header.getIds().add(CreateMessageId(_xml.Nihii + "." +
+            header.getIds().add(CreateKmehrId(_xml.Nihii + "." +
                                                 IdGeneratorFactory.getIdGenerator().generateId()));
             var idkmehr = new IDKMEHR
             {
@@ -104,36 +104,36 @@ namespace EHealthConnector.recipe
             header.setTime(tm);
             header.setSender(CreateSender());
             header.getRecipients().add(CreateHub());
-            var source = new CDEXTERNALSOURCE
+            var sourceCd = new CDEXTERNALSOURCE
             {
                 S = CDEXTERNALSOURCEschemes.CD_EXTERNALSOURCE,
             };
            
-            var ss = new Source();
-            source.SV = "1.0";
+            var source = new Source();
+            sourceCd.SV = "1.0";
             // A null SAM version still yields a source entry, with the placeholders "n/a" and
             // "0.0" in place of samv2 and a version.
             if (samVersion == null)
             {
-                source.Value = "n/a";
-                ss.Version = "0.0";
+                sourceCd.Value = "n/a";
+                source.Version = "0.0";
             }
             else
             {
-                source.Value = "samv2";
-                ss.Version = samVersion;
+                sourceCd.Value = "samv2";
+                source.Version = samVersion;
             }
 
-            ss.getCds().add(source);
+            source.getCds().add(sourceCd);
             var externalsource = new Externalsource();
-            externalsource.getSources().add(ss);
+            externalsource.getSources().add(source);
 
             header.Externalsource = externalsource;
 
             return header;
         }
 
-        private IDKMEHR CreateMessageId(string aValue)
+        private IDKMEHR CreateKmehrId(string aValue)
         {
             var messageId = new IDKMEHR
             {
@@ -159,7 +159,7 @@ namespace EHealthConnector.recipe
 
         private SenderType CreateSender()
         {
-            var sender = new HcpartyType();
+            var prescriber = new HcpartyType();
             var idhcparty = new IDHCPARTY
             {
                 SV = "1.0",
@@ -177,14 +177,14 @@ namespace EHealthConnector.recipe
                 hcpartytype.Value = CDHCPARTYvalues.PERSPHYSICIAN.value();
             else
                 hcpartytype.Value = CDHCPARTYvalues.PERSDENTIST.value();
-            sender.getIds().add(idhcparty);
-            sender.getCds().add(hcpartytype);
-            sender.Familyname = _xml.AchternaamArts;
-            sender.Firstname = _xml.VoornaamArts;
+            prescriber.getIds().add(idhcparty);
+            prescriber.getCds().add(hcpartytype);
+            prescriber.Familyname = _xml.AchternaamArts;
+            prescriber.Firstname = _xml.VoornaamArts;
             // The sender holds two parties in this order: the prescriber first, then the
             // application entry built below.
-            var prescriber = new SenderType();
-            prescriber.getHcparties().add(sender);
+            var sender = new SenderType();
+            sender.getHcparties().add(prescriber);
 
             //applicatie
             var device = new HcpartyType();
@@ -196,27 +196,27 @@ namespace EHealthConnector.recipe
             };
             device.getCds().add(application);
             device.Name = "ObsaNor";
-            var telecompc1 = new TelecomType();
-            var cdtelecomaddInter = new CDTELECOM
+            var phone = new TelecomType();
+            var cdworkaddress = new CDTELECOM
             {
                 SV = "1.1",
                 S = CDTELECOMschemes.CD_ADDRESS,
                 Value = CDADDRESSvalues.WORK.value()
             };
-            var cdtelecominter = new CDTELECOM
+            var cdtelecom = new CDTELECOM
             {
                 SV = "1.0",
                 S = CDTELECOMschemes.CD_TELECOM,
                 Value = CDTELECOMvalues.PHONE.value()
             };
-            telecompc1.getCds().add(cdtelecomaddInter);
-            telecompc1.getCds().add(cdtelecominter);
-            telecompc1.Telecomnumber = "3200000000";
-            device.getTelecoms().add(telecompc1);
+            phone.getCds().add(cdworkaddress);
+            phone.getCds().add(cdtelecom);
+            phone.Telecomnumber = "3200000000";
+            device.getTelecoms().add(phone);
 
             //email
-            var telecompc2 = new TelecomType();
-            var cdtelecominterEm = new CDTELECOM
+            var email = new TelecomType();
+            var cdemail = new CDTELECOM
             {
                 SV = "1.0",
                 S = CDTELECOMschemes.CD_TELECOM,
@@ -225,23 +225,23 @@ namespace EHealthConnector.recipe
 
             // The same work-address code object is added to both telecom entries rather than a
             // copy.
-            telecompc2.getCds().add(cdtelecomaddInter);
-            telecompc2.getCds().add(cdtelecominterEm);
-            telecompc2.Telecomnumber = "support@obsanor.example";
-            device.getTelecoms().add(telecompc2);
+            email.getCds().add(cdworkaddress);
+            email.getCds().add(cdemail);
+            email.Telecomnumber = "support@obsanor.example";
+            device.getTelecoms().add(email);
 
-            prescriber.getHcparties().add(device);
+            sender.getHcparties().add(device);
 
-            return prescriber;
+            return sender;
         }
 
         /// <summary>
         /// This builds the transaction author. Unlike CreateSender, it gives one combined name of
         /// family name plus first name, the prescriber's own phone and a Belgian work address.
         /// </summary>
-        private SenderType ForAuthor()
+        private SenderType CreateAuthor()
         {
-            var sender = new HcpartyType();
+            var prescriber = new HcpartyType();
             var idhcparty = new IDHCPARTY
             {
                 SV = "1.0",
@@ -257,14 +257,14 @@ namespace EHealthConnector.recipe
                 hcpartytype.Value = CDHCPARTYvalues.PERSPHYSICIAN.value();
             else
                 hcpartytype.Value = CDHCPARTYvalues.PERSDENTIST.value();
-            sender.getIds().add(idhcparty);
-            sender.getCds().add(hcpartytype);
+            prescriber.getIds().add(idhcparty);
+            prescriber.getCds().add(hcpartytype);
             // For example, "Peeters" and "An" become "Peeters An", with the family name first.
-            sender.Name = _xml.AchternaamArts + " " + _xml.VoornaamArts;
+            prescriber.Name = _xml.AchternaamArts + " " + _xml.VoornaamArts;
 
             //telecom
             var tele = new TelecomType();
-            var cdtelecomaddInter = new CDTELECOM
+            var cdworkaddress = new CDTELECOM
             {
                 SV = "1.1",
                 S = CDTELECOMschemes.CD_ADDRESS,
@@ -277,10 +277,10 @@ namespace EHealthConnector.recipe
                 S = CDTELECOMschemes.CD_TELECOM,
                 Value = CDTELECOMvalues.PHONE.value()
             };
-            tele.getCds().add(cdtelecomaddInter);
+            tele.getCds().add(cdworkaddress);
             tele.getCds().add(cdtelecom);
             tele.Telecomnumber = _xml.TelefoonArts;
-            sender.getTelecoms().add(tele);
+            prescriber.getTelecoms().add(tele);
             
 
             //addresses
@@ -306,11 +306,11 @@ namespace EHealthConnector.recipe
                 Value = CDADDRESSvalues.WORK.value()
             };
             address.getCds().add(cdaddress);
-            sender.getAddresses().add(address);
+            prescriber.getAddresses().add(address);
 
-            var prescriber = new SenderType();
-            prescriber.getHcparties().add(sender);
-            return prescriber;
+            var sender = new SenderType();
+            sender.getHcparties().add(prescriber);
+            return sender;
         }
 
         /// <summary>
@@ -321,13 +321,13 @@ namespace EHealthConnector.recipe
         {
             var folder = new FolderType();
             // The id "1" is fixed because the message always holds exactly one folder.
-            folder.getIds().add(CreateMessageId("1"));
-            folder.Patient = CreatePatientForTransaction();
+            folder.getIds().add(CreateKmehrId("1"));
+            folder.Patient = CreatePatient();
             folder.getTransactions().add(CreateTransactionType());
             return folder;
         }
 
-        private PersonType CreatePatientForTransaction()
+        private PersonType CreatePatient()
         {
             var person = new PersonType();
             var patientId = new IDPATIENT
@@ -344,8 +344,7 @@ namespace EHealthConnector.recipe
             var birthdate = new DateType();
             // Only the calendar date of BirthDay is kept; its time of day is discarded and set to
             // midnight.
-            var j = new DateTime(_xml.BirthDay.Year, _xml.BirthDay.Month, _xml.BirthDay.Day, 0, 0, 0);
-            birthdate.Date = j;
+            birthdate.Date = new DateTime(_xml.BirthDay.Year, _xml.BirthDay.Month, _xml.BirthDay.Day, 0, 0, 0);
 
             person.Birthdate = birthdate;
             
@@ -371,7 +370,7 @@ namespace EHealthConnector.recipe
             var author = new AuthorType();
             // This copies the parties out of the SenderType into the author rather than reusing
             // the SenderType itself.
-            author.getHcparties().addAll(ForAuthor().getHcparties());
+            author.getHcparties().addAll(CreateAuthor().getHcparties());
             var cdtransaction = new CDTRANSACTION
             {
                 S = CDTRANSACTIONschemes.CD_TRANSACTION,
@@ -380,7 +379,7 @@ namespace EHealthConnector.recipe
             };
             transaction.getCds().add(cdtransaction);
             // The fixed id "1" works because the folder holds one transaction.
-            transaction.getIds().add(CreateMessageId("1"));
+            transaction.getIds().add(CreateKmehrId("1"));
             transaction.Author = author;
             transaction.Iscomplete = true;
             transaction.Isvalidated = true;
@@ -408,7 +407,7 @@ namespace EHealthConnector.recipe
         {
             var headingType = new HeadingType();
             // The fixed id "1" works because the transaction holds one heading.
-            headingType.getIds().add(CreateMessageId("1"));
+            headingType.getIds().add(CreateKmehrId("1"));
             var heading = new CDHEADING
             {
                 S = CDHEADINGschemes.CD_HEADING,
@@ -432,7 +431,7 @@ namespace EHealthConnector.recipe
             // gaps.
             _itemnummer++;
             var item = new ItemType();
-            item.getIds().add(CreateMessageId(_itemnummer.ToString()));
+            item.getIds().add(CreateKmehrId(_itemnummer.ToString()));
             var itemcode = new CDITEM
             {
                 S = CDITEMschemes.CD_ITEM,
@@ -470,7 +469,7 @@ namespace EHealthConnector.recipe
             }
             // Every item is marked prescribed with a quantity of 1, whatever the element holds.
             item.Lifecycle = CreateLifecycleType();
-            item.Quantity = CreatequantityType();
+            item.Quantity = CreateQuantityType();
             return item;
         }
 
@@ -540,14 +539,14 @@ namespace EHealthConnector.recipe
                     // and the language are required.
                     if ((aLang != null) && (aMagistral != null))
                     {
-                        var compoundprescriptionbase = new CompoundprescriptionType();
-                        var intendedcomp = new TextType
+                        var compoundprescription = new CompoundprescriptionType();
+                        var magistraltext = new TextType
                         {
                             L = aLang,
                             Value = aMagistral
                         };
-                        compoundprescriptionbase.getMagistraltext().add(intendedcomp);
-                        contenttype.Compoundprescription = compoundprescriptionbase;
+                        compoundprescription.getMagistraltext().add(magistraltext);
+                        contenttype.Compoundprescription = compoundprescription;
                     }
                     break;
             }
@@ -593,12 +592,11 @@ namespace EHealthConnector.recipe
             return lifecycle;
         }
 
-        private QuantityType CreatequantityType()
+        private QuantityType CreateQuantityType()
         {
             var quantity = new QuantityType();
             // A BigDecimal built from the string "1" gives an exact quantity of one.
-            var tmp = new java.math.BigDecimal("1");
-            quantity.Decimal = tmp;
+            quantity.Decimal = new java.math.BigDecimal("1");
             return quantity;
         }
 
@@ -606,8 +604,7 @@ namespace EHealthConnector.recipe
         {
             var moment = new MomentType();
             // Seconds and below are dropped, so the begin moment has minute precision.
-            var d = new DateTime(aDate.Year, aDate.Month, aDate.Day,aDate.Hour, aDate.Minute, 0);
-            moment.Date = d;
+            moment.Date = new DateTime(aDate.Year, aDate.Month, aDate.Day,aDate.Hour, aDate.Minute, 0);
             return moment;
         }
 
@@ -662,35 +659,35 @@ namespace EHealthConnector.recipe
         public WeekdayType CreateWeekdayType(Weekdagen aDag)
         {
             var weekday = new WeekdayType();
-            var cdaweekday = new CDWEEKDAY();
-            cdaweekday.S = "CD-WEEKDAY";
-            cdaweekday.SV = "1.0";
+            var cdweekday = new CDWEEKDAY();
+            cdweekday.S = "CD-WEEKDAY";
+            cdweekday.SV = "1.0";
             // A day outside these cases leaves the weekday code's Value unset.
             switch (aDag)
             {
                 case Weekdagen.MONDAY:
-                    cdaweekday.Value = CDWEEKDAYvalues.MONDAY;
+                    cdweekday.Value = CDWEEKDAYvalues.MONDAY;
                     break;
                 case Weekdagen.TUESDAY:
-                    cdaweekday.Value = CDWEEKDAYvalues.TUESDAY;
+                    cdweekday.Value = CDWEEKDAYvalues.TUESDAY;
                     break;
                 case Weekdagen.WEDNESDAY:
-                    cdaweekday.Value = CDWEEKDAYvalues.WEDNESDAY;
+                    cdweekday.Value = CDWEEKDAYvalues.WEDNESDAY;
                     break;
                 case Weekdagen.THURSDAY:
-                    cdaweekday.Value = CDWEEKDAYvalues.THURSDAY;
+                    cdweekday.Value = CDWEEKDAYvalues.THURSDAY;
                     break;
                 case Weekdagen.FRIDAY:
-                    cdaweekday.Value = CDWEEKDAYvalues.FRIDAY;
+                    cdweekday.Value = CDWEEKDAYvalues.FRIDAY;
                     break;
                 case Weekdagen.SATERDAY:
-                    cdaweekday.Value = CDWEEKDAYvalues.SATURDAY;
+                    cdweekday.Value = CDWEEKDAYvalues.SATURDAY;
                     break;
                 case Weekdagen.SUNDAY:
-                    cdaweekday.Value = CDWEEKDAYvalues.SUNDAY;
+                    cdweekday.Value = CDWEEKDAYvalues.SUNDAY;
                     break;
             }
-            weekday.Cd = cdaweekday;
+            weekday.Cd = cdweekday;
             return weekday;
         }
 

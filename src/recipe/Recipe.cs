@@ -57,11 +57,11 @@ namespace EHealthConnector.recipe {
 
         private void LogToTempFolder() {
             // The same GUID suffix pairs a request file with its response file.
-            var file = Guid.NewGuid().ToString("N");
+            var fileSuffix = Guid.NewGuid().ToString("N");
 
             // A null field is logged as an empty file, so the pair is always written.
-            Log.LogToTempFile(_kmehr ?? string.Empty, $"recip-e_kmehr_request_{file}.xml");
-            Log.LogToTempFile(_prescriptionResponse ?? string.Empty, $"recip-e_kmehr_response_{file}.txt");
+            Log.LogToTempFile(_kmehr ?? string.Empty, $"recip-e_kmehr_request_{fileSuffix}.xml");
+            Log.LogToTempFile(_prescriptionResponse ?? string.Empty, $"recip-e_kmehr_response_{fileSuffix}.txt");
         }
 
         public void PrePrescription(string aPatientId) {

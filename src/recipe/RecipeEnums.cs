@@ -204,8 +204,8 @@ namespace EHealthConnector.recipe
     public enum Periodicity
     {
         /// <summary>
-        /// Values run 0 to 51 and NONE is last at 51, so an unset field reads as PER_HALF_YEAR...
-        /// not NONE; a default of 0 means PER_HALF_HOUR.
+        /// Values run 0 to 51 and NONE is last at 51, so an unset field reads as PER_HALF_HOUR,
+        /// not NONE.
         /// </summary>
         PER_HALF_HOUR,
         PER_HOUR,

@@ -24,7 +24,7 @@ namespace EHealthConnector.recipe {
 
         public string ArtsId { get; set; }
         /// <summary>
-        /// Inss and Nihii are read by CreateXml when it builds the message. Recipe itself reads
+        /// Nihii is read by CreateXml when it builds the message; Inss is not read. Recipe itself reads
         /// only PatientId, PrescriptionType, VisiLocked and ExpirationDate.
         /// </summary>
         public string Inss { get; set; }
