@@ -60,8 +60,8 @@ namespace EHealthConnector.Medschema {
                     for (int nError = 0; nError < errors.size(); nError++) {
                         var error = (ErrorType)errors.get(nError);
                         for (int nCode = 0; nCode < error.getCds().size(); nCode++) {
-                            var codes = (CDERROR)error.getCds().get(nCode);
-                            returnMedicatieSchema.StatusCode = codes.getValue();
+                            var code = (CDERROR)error.getCds().get(nCode);
+                            returnMedicatieSchema.StatusCode = code.getValue();
                             returnMedicatieSchema.ErrorDescription = error.getDescription() != null ? error.getDescription().getValue() : "empty description";
                         }
                     }
@@ -137,11 +137,11 @@ namespace EHealthConnector.Medschema {
             return transactionBaseType;
         }
 
-        private CDTRANSACTION GetCdhubservice(string aValue, string aPdf) {
+        private CDTRANSACTION GetCdhubservice(string aSv, string aValue) {
             var cdtransaction = new CDTRANSACTION();
             cdtransaction.setS(CDTRANSACTIONschemes.CD_HUBSERVICE);
-            cdtransaction.setSV(aValue);
-            cdtransaction.setValue(aPdf);
+            cdtransaction.setSV(aSv);
+            cdtransaction.setValue(aValue);
             return cdtransaction;
         }
 

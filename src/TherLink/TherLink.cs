@@ -65,9 +65,9 @@ namespace EHealthConnector.TherLink
             ResponseObjectMapper responseMapper = MapperFactory.getResponseObjectMapper();
 
             // Every therapeutic link call sends a proof built for an eID reading.
-            Proof firstNameProof = RequestObjectBuilderFactory.getProofBuilder().createProofForEidReading();
+            Proof eidReadingProof = RequestObjectBuilderFactory.getProofBuilder().createProofForEidReading();
             GetTherapeuticLinkResponse response =
-                GetTheraputicResponse(CardManual.GetPatientFromInssLastNameFirstname(aInss, aLastName, aFirstName, aCardNo), firstNameProof);
+                GetTherapeuticLink(CardManual.GetPatientFromInssLastNameFirstname(aInss, aLastName, aFirstName, aCardNo), eidReadingProof);
 
             be.ehealth.businessconnector.therlink.domain.responses.GetTherapeuticLinkResponse linkResponse =
                responseMapper.mapJaxbToGetTherapeuticLinkResponse(response);
@@ -75,26 +75,26 @@ namespace EHealthConnector.TherLink
 
             // Logging happens after mapping, so a mapping failure leaves the file unwritten.
             Log.LogToTempFile(new MarshallerHelper(response.GetType(), response.GetType()).toString(response), "GetTherapeuticLink.xml");
-            return CreateTherLinkLijst(linkResponse);
+            return CreateTherLinkReturn(linkResponse);
         }
 
         public void RevokeTherLink(string aCardNo, string aInss, string aLastName, string aFirstName)
         {
-            Proof firstNameProof = RequestObjectBuilderFactory.getProofBuilder().createProofForEidReading();
+            Proof eidReadingProof = RequestObjectBuilderFactory.getProofBuilder().createProofForEidReading();
             RevokeTherapeuticLinkResponse response =
-                RevokeTheraputicLinkResponse(CardManual.GetPatientFromInssLastNameFirstname(aInss, aLastName, aFirstName, aCardNo), firstNameProof);
+                RevokeTherapeuticLink(CardManual.GetPatientFromInssLastNameFirstname(aInss, aLastName, aFirstName, aCardNo), eidReadingProof);
             Log.LogToTempFile(new MarshallerHelper(response.GetType(), response.GetType()).toString(response), "RevokeTherLink.xml");
         }
 
         public void PutTherLink(string aCardNo, string aInss, string aLastName, string aFirstName)
         {
-            Proof firstNameProof = RequestObjectBuilderFactory.getProofBuilder().createProofForEidReading();
+            Proof eidReadingProof = RequestObjectBuilderFactory.getProofBuilder().createProofForEidReading();
             PutTherapeuticLinkResponse response =
-                PutTheraputicLinkResponse(CardManual.GetPatientFromInssLastNameFirstname(aInss, aLastName, aFirstName, aCardNo), firstNameProof);
+                PutTherapeuticLink(CardManual.GetPatientFromInssLastNameFirstname(aInss, aLastName, aFirstName, aCardNo), eidReadingProof);
             Log.LogToTempFile(new MarshallerHelper(response.GetType(), response.GetType()).toString(response), "PutTherLink.xml");
         }
 
-        private PutTherapeuticLinkResponse PutTheraputicLinkResponse(Patient aPatient, Proof aProof)
+        private PutTherapeuticLinkResponse PutTherapeuticLink(Patient aPatient, Proof aProof)
         {
             TherLinkService therLinkService = TherlinkSessionServiceFactory.getTherlinkService();
             RequestObjectBuilder requestObjectBuilder = RequestObjectBuilderFactory.getRequestObjectBuilder();
@@ -121,7 +121,7 @@ namespace EHealthConnector.TherLink
             return putTherapeuticLinkResponse;
         }
 
-        private RevokeTherapeuticLinkResponse RevokeTheraputicLinkResponse(Patient aPatient, Proof aProof)
+        private RevokeTherapeuticLinkResponse RevokeTherapeuticLink(Patient aPatient, Proof aProof)
         {
             TherLinkService therLinkService = TherlinkSessionServiceFactory.getTherlinkService();
             RequestObjectBuilder requestObjectBuilder = RequestObjectBuilderFactory.getRequestObjectBuilder();
@@ -152,7 +152,7 @@ namespace EHealthConnector.TherLink
             return revokeTherapeuticLinkResponse;
         }
 
-        private GetTherapeuticLinkResponse GetTheraputicResponse(Patient aPatient, Proof aProof)
+        private GetTherapeuticLinkResponse GetTherapeuticLink(Patient aPatient, Proof aProof)
         {
             CommonObjectBuilder commonObjectBuilder = RequestObjectBuilderFactory.getCommonBuilder();
             RequestObjectBuilder requestObjectBuilder = RequestObjectBuilderFactory.getRequestObjectBuilder();
@@ -187,7 +187,7 @@ namespace EHealthConnector.TherLink
         /// Only links whose care party NIHII equals the session NIHII count; if several match, the
         /// last one's dates win.
         /// </summary>
-        private ITherLinkReturn CreateTherLinkLijst(be.ehealth.businessconnector.therlink.domain.responses.GetTherapeuticLinkResponse aResponse)
+        private ITherLinkReturn CreateTherLinkReturn(be.ehealth.businessconnector.therlink.domain.responses.GetTherapeuticLinkResponse aResponse)
         {
             ITherLinkReturn value = new TherLinkReturn();
             value.HasTherLink = false;

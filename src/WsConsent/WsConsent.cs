@@ -43,16 +43,16 @@ namespace EHealthConnector.WsConsent
             _wsConsentReturn = new WsConsentReturn();
 
 
-            SelectGetPatientConsentType myConsent = CreateSelectGetPatientConsentType(CardManual.GetPatientIdTypeManually(aCardNo, aInss, aLastName, aFirstName));
-            GetPatientConsentResponse consent = RetrievePatientConsentResponse(myConsent);
-            if (consent.getConsent() == null)
+            SelectGetPatientConsentType consentSelection = CreateSelectGetPatientConsentType(CardManual.GetPatientIdTypeManually(aCardNo, aInss, aLastName, aFirstName));
+            GetPatientConsentResponse consentResponse = RetrievePatientConsentResponse(consentSelection);
+            if (consentResponse.getConsent() == null)
             {
                 _wsConsentReturn.HasConsent = false;
                 return _wsConsentReturn;
             }
             // Author name comes from the first care party only; with an empty list the caller's
             // own patient names are reused as the author.
-            List hcPartyTypes = consent.getConsent().getAuthor().getHcparties();
+            List hcPartyTypes = consentResponse.getConsent().getAuthor().getHcparties();
             if (hcPartyTypes.size() > 0)
             {
                 HcpartyType author = (HcpartyType) hcPartyTypes.get(0);
@@ -62,7 +62,7 @@ namespace EHealthConnector.WsConsent
             _wsConsentReturn.HasConsent = true;
             _wsConsentReturn.Author = aFirstName + " " + aLastName;
             // Clock fields are copied as they are, with no time zone conversion.
-            _wsConsentReturn.SignDate = TimeConversion.ToDatetime(consent.getConsent().getSigndate());
+            _wsConsentReturn.SignDate = TimeConversion.ToDatetime(consentResponse.getConsent().getSigndate());
             return _wsConsentReturn;
         }
 
@@ -109,10 +109,10 @@ namespace EHealthConnector.WsConsent
             return putPatientConsentResponse;
         }
         
-        private static GetPatientConsentResponse RetrievePatientConsentResponse(SelectGetPatientConsentType aConsentType)
+        private static GetPatientConsentResponse RetrievePatientConsentResponse(SelectGetPatientConsentType aConsentSelection)
         {
             AuthorWithPatientAndPersonType author = GetAuthor();
-            GetPatientConsentRequest getPatientConsentRequest = RequestObjectBuilderFactory.getRequestObjectBuilder().createGetRequest(author, aConsentType);
+            GetPatientConsentRequest getPatientConsentRequest = RequestObjectBuilderFactory.getRequestObjectBuilder().createGetRequest(author, aConsentSelection);
             GetPatientConsentResponse getPatientConsentResponse = WsConsentSessionServiceFactory.getWsConsentService().getPatientConsent(getPatientConsentRequest);
 
             List errorList = getPatientConsentResponse.getAcknowledge().getErrors();

@@ -30,15 +30,15 @@ namespace EHealthConnector.invoicing
 			var request = CreatePostRequest(aInEFactInput.Content920000, inputReference);
 			var send = GenAsyncSessionServiceFactory.getGenAsyncService(_projectName);
 			var header = be.ehealth.business.mycarenetdomaincommons.util.WsAddressingUtil.createHeader(aInEFactInput.MutualiteitGroep, "urn:be:cin:nip:async:generic:post:msg", inputReference);
-			var tAck = send.postRequest(request, header);
-			var response = tAck.getReturn();
+			var postResponse = send.postRequest(request, header);
+			var tAck = postResponse.getReturn();
 			// The acknowledgement is passed to the response builder before it is logged, so a
 			// rejected post may end the call without a log file.
-			BuilderFactory.getResponseObjectBuilder().handlePostResponse(tAck);
-			EHealthConnector.Util.Logging.Log.LogToTempFile(ConnectorXmlUtils.toString(tAck), inputReference + ".xml");
+			BuilderFactory.getResponseObjectBuilder().handlePostResponse(postResponse);
+			EHealthConnector.Util.Logging.Log.LogToTempFile(ConnectorXmlUtils.toString(postResponse), inputReference + ".xml");
 			// Result is "reference:message:major:minor"; callers splitting on ':' get wrong fields
 			// if the result message itself contains a colon.
-			return (inputReference + ":" + response.getResultMessage() + ":" + response.getResultMajor() + ":" + response.getResultMinor());
+			return (inputReference + ":" + tAck.getResultMessage() + ":" + tAck.getResultMajor() + ":" + tAck.getResultMinor());
 		}
 
 		public IEFactReturn ReceiveBestanden()
@@ -66,17 +66,17 @@ namespace EHealthConnector.invoicing
 			for (int i = 0; i < returnedMessages.size(); i++)
 			{
 				MsgResponse mr = (MsgResponse) returnedMessages.get(i);
-				be.ehealth.business.mycarenetdomaincommons.domain.Blob b = be.ehealth.business.mycarenetcommons.mapper.SendRequestMapper.mapToBlob(mr.getDetail());
-				var contentBytes = be.ehealth.business.mycarenetdomaincommons.builders.BlobBuilderFactory.getBlobBuilder(_projectName).checkAndRetrieveContent(b);
+				be.ehealth.business.mycarenetdomaincommons.domain.Blob blob = be.ehealth.business.mycarenetcommons.mapper.SendRequestMapper.mapToBlob(mr.getDetail());
+				var contentBytes = be.ehealth.business.mycarenetdomaincommons.builders.BlobBuilderFactory.getBlobBuilder(_projectName).checkAndRetrieveContent(blob);
 				if (contentBytes != null)
 				{
 					if (contentBytes.Length > 0)
 					{
 						// Per-message files are named by position, so a later poll overwrites
 						// files from an earlier one.
-						var message = String.Format("{0}{1}_{2}.{3}", System.IO.Path.GetTempPath(), "ObsaNor/EHealth/log/responseMsg_", i.ToString(), "txt");
+						var messageFilePath = String.Format("{0}{1}_{2}.{3}", System.IO.Path.GetTempPath(), "ObsaNor/EHealth/log/responseMsg_", i.ToString(), "txt");
 						var messageContent = ConnectorIOUtils.toString(contentBytes, Charset.UTF_8);
-						System.IO.File.WriteAllText(message, messageContent);
+						System.IO.File.WriteAllText(messageFilePath, messageContent);
 						var contentHash = mr.getDetail().getHashValue();
 						retValue.BestandLijst[i] = new EFactBestand();
 						retValue.BestandLijst[i].Bestand = messageContent;
@@ -99,17 +99,17 @@ namespace EHealthConnector.invoicing
 				{
 					if (contentBytes.Length > 0)
 					{
-						var response = tr.getTAck();
-						var x = response.getAppliesTo();
+						var tAck = tr.getTAck();
+						var appliesTo = tAck.getAppliesTo();
 						// The reference is the text after the last ':' in AppliesTo; with no ':',
 						// LastIndexOf gives -1 and the whole string is kept.
-						var commonInputRef = x.Substring(x.LastIndexOf(':') + 1);
+						var commonInputRef = appliesTo.Substring(appliesTo.LastIndexOf(':') + 1);
 						retValue.ReferenceLijst[i] = new EFactTack();
 						retValue.ReferenceLijst[i].Reference = commonInputRef;
 						// The raw acknowledgement bytes serve as its hash; these are what
 						// RemoveMessage later sends back as TAck contents to confirm it.
 						retValue.ReferenceLijst[i].Hash = contentBytes;
-						retValue.ReferenceLijst[i].Response = response.getReference() + ":" + response.getResultMessage() + ":" + response.getResultMajor() + ":" + response.getResultMinor();
+						retValue.ReferenceLijst[i].Response = tAck.getReference() + ":" + tAck.getResultMessage() + ":" + tAck.getResultMajor() + ":" + tAck.getResultMinor();
 					}
 				}
 			}
@@ -159,7 +159,7 @@ namespace EHealthConnector.invoicing
 		{
 			var packageInfo = be.ehealth.business.mycarenetdomaincommons.util.McnConfigUtil.retrievePackageInfo("genericasync." + _projectName);
 			var requestBuilder = RequestBuilderFactory.getCommonBuilder("genericasync");
-			var contentret = ConnectorIOUtils.toBytes(aBestand, Charset.UTF_8);
+			var contentBytes = ConnectorIOUtils.toBytes(aBestand, Charset.UTF_8);
 			bool test;
 			// Any environment other than "prd", including a missing setting, marks the request as
 			// a test.
@@ -174,7 +174,7 @@ namespace EHealthConnector.invoicing
 
 			// Content is deflated and tagged as message type "HCPFAC", one of the names the get
 			// query asks for.
-			var bl = be.ehealth.business.mycarenetdomaincommons.builders.BlobBuilderFactory.getBlobBuilder("genericasync").build(@contentret, "deflate", aInputReference, "text/plain", "HCPFAC");
+			var bl = be.ehealth.business.mycarenetdomaincommons.builders.BlobBuilderFactory.getBlobBuilder("genericasync").build(contentBytes, "deflate", aInputReference, "text/plain", "HCPFAC");
 
 			var input = CommonInputMapper.mapCommonInputType(requestBuilder.createCommonInput(packageInfo, test, aInputReference));
 
@@ -237,8 +237,8 @@ namespace EHealthConnector.invoicing
 			{
 				// Acknowledgements are confirmed by their full content bytes, not by a separate
 				// hash field.
-				var contentHash = ((TAckResponse) returnedTacks.get(i)).getTAck().getValue();
-				ackList.add(contentHash);
+				var tAckContent = ((TAckResponse) returnedTacks.get(i)).getTAck().getValue();
+				ackList.add(tAckContent);
 			}
 
 			var header = be.ehealth.business.mycarenetdomaincommons.util.WsAddressingUtil.createHeader(null, "urn:be:cin:nip:async:generic:confirm:hash");

@@ -22,8 +22,8 @@ namespace EHealthConnector.eAttest.ErrorMapper
 			// Only the first element from the iterator is read, so the returned list never holds
 			// more than one rejection; the caller must advance the iterator for each further
 			// error.
-			be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ErrorMyCarenetType r = (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ErrorMyCarenetType) aIt.next();
-			be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET cause = (be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET) r.getCds().get(0);
+			be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ErrorMyCarenetType error = (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.ErrorMyCarenetType) aIt.next();
+			be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET cause = (be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDERRORMYCARENET) error.getCds().get(0);
 			
 			XmlReaderSettings readerSettings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
 			// The request is read as UTF-8, so accented names reach the error XPath unchanged.
@@ -31,19 +31,19 @@ namespace EHealthConnector.eAttest.ErrorMapper
 			XPathNavigator docNav = xpathDoc.CreateNavigator();
 			// Null when the reported XPath points at no node; the transaction index then falls
 			// back to 0 and the type to RequestCertificate.
-			XPathNavigator errorNav = docNav.SelectSingleNode(r.getUrl());
+			XPathNavigator errorNav = docNav.SelectSingleNode(error.getUrl());
 			
 			EAttestRejection eAttestRejection = new EAttestRejection
 			{
 				Code        = 0,
 				CeCode      = int.Parse(cause.getValue()),
-				Description = r.getDescription()?.getValue(),
+				Description = error.getDescription()?.getValue(),
 				TransactionIndex = FindTransactionIndex(errorNav),
 				TransactionType  = errorNav == null || FindCgd(errorNav) == null ? TransactionType.GENERAL : TransactionType.CGD
 			};
 
 			// Code stays 0 when no definition matches, so callers can treat 0 as "unmapped".
-			EAttestRejectionDefinition matchingDefinition = GetMatchingDefinition(r.getUrl(), cause.getValue(), aRejectionDefinitions, docNav);
+			EAttestRejectionDefinition matchingDefinition = GetMatchingDefinition(error.getUrl(), cause.getValue(), aRejectionDefinitions, docNav);
 			if (matchingDefinition != null)
 			{
 				eAttestRejection.Code = matchingDefinition.BrasarenCode;
@@ -99,14 +99,14 @@ namespace EHealthConnector.eAttest.ErrorMapper
 			if (aSendTransactionResponse == null)
 				return listPrestatieResponses;
 
-			be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.Kmehrmessage l = aSendTransactionResponse.getKmehrmessage();
+			be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.Kmehrmessage kmehrMessage = aSendTransactionResponse.getKmehrmessage();
 
-			if (l == null)
+			if (kmehrMessage == null)
 				return listPrestatieResponses;
 
 			// IKVM hands back Java collections, so each one is copied to an object[] before LINQ
 			// can iterate it.
-			foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType folderType in l.getFolders().toArray().Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType>())
+			foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType folderType in kmehrMessage.getFolders().toArray().Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.FolderType>())
 			{
 				foreach (be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.TransactionType transactionType in folderType.getTransactions().toArray().Cast <be.fgov.ehealth.standards.kmehr.mycarenet.schema.v1.TransactionType>())
 				{
@@ -189,16 +189,16 @@ namespace EHealthConnector.eAttest.ErrorMapper
 					{
 						// A non-numeric norm or exemption value leaves the field at its default
 						// instead of throwing.
-						if (int.TryParse(c.getValue(), out int theInt))
+						if (int.TryParse(c.getValue(), out int claimNorm))
 						{
-							eAttestClaim.NihdiClaimNorm = theInt;
+							eAttestClaim.NihdiClaimNorm = claimNorm;
 						}
 					}
 					else if (c.getS() == be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENTschemes.LOCAL && c.getSL() == "NIHDI-CLAIM-EXEMPTION")
 					{
-						if (int.TryParse(c.getValue(), out int theInt))
+						if (int.TryParse(c.getValue(), out int claimExemption))
 						{
-							eAttestClaim.NihdiClaimExemption = theInt;
+							eAttestClaim.NihdiClaimExemption = claimExemption;
 						}
 					}
 					else if (c.getS() == be.fgov.ehealth.standards.kmehr.mycarenet.cd.v1.CDCONTENTschemes.CD_ISO_3950)

@@ -162,22 +162,22 @@ namespace EHealthConnector.eAttest.Services
         {
             // The builder gets the request pair and an empty business content to check the reply
             // against.
-            var xdmMessageRequest = new SendAttestBuilderRequest(_sendAttestationRequest, _sendTransactionRequest, new be.cin.encrypted.BusinessContent());
-            var builderResponse = ResponseObjectBuilderFactory.getResponseObjectBuilder()?.handleSendResponseType(_sendAttestationResponse, xdmMessageRequest);
+            var builderRequest = new SendAttestBuilderRequest(_sendAttestationRequest, _sendTransactionRequest, new be.cin.encrypted.BusinessContent());
+            var builderResponse = ResponseObjectBuilderFactory.getResponseObjectBuilder()?.handleSendResponseType(_sendAttestationResponse, builderRequest);
             _sendTransactionResponse = builderResponse?.getSendTransactionResponse();
             var ack = _sendTransactionResponse?.getAcknowledge();
-            IEAttestRejection[] eAttestRejection;
+            IEAttestRejection[] eAttestRejections;
             IEAttestPrestatieResponse[] ePrestatieResponses;
             if (ack != null)
             {
                 // Empty arrays instead of null, so callers can read Length without checking for
                 // null.
-                eAttestRejection = GetRejectionList(ack, EAttestTransactionType.SEND)?.ToArray() ?? new IEAttestRejection[0];
+                eAttestRejections = GetRejectionList(ack, EAttestTransactionType.SEND)?.ToArray() ?? new IEAttestRejection[0];
                 ePrestatieResponses = GetPrestatieResponseList()?.ToArray() ?? new IEAttestPrestatieResponse[0];
             }
             else
             {
-                eAttestRejection = new IEAttestRejection[0];
+                eAttestRejections = new IEAttestRejection[0];
                 ePrestatieResponses = new IEAttestPrestatieResponse[0];
             }
 
@@ -187,7 +187,7 @@ namespace EHealthConnector.eAttest.Services
                 InvoicingNumber = GetOntvangstBewijs(_sendTransactionResponse) ?? _sendTransactionResponse?.getResponse()?.getId().getValue() ?? _sendAttestationResponse?.getId(),
                 ResponseSoapXml = ZipAndConvertToBase64(GetXml(_sendAttestationResponse), "eattest_response_Soap_" + _sendTransactionRequest?.getRequest()?.getId()?.getValue() + ".xml"),
                 ResponseXml = ZipAndConvertToBase64(GetXml(_sendTransactionResponse), "eattest_response_kmehr_" + _sendTransactionRequest?.getRequest()?.getId()?.getValue() + ".xml"),
-                RejectionsList = eAttestRejection, 
+                RejectionsList = eAttestRejections, 
                 PrestatieResponseList = ePrestatieResponses,
                 RequestSoapXml = ZipAndConvertToBase64(GetXml(_sendAttestationRequest), "eattest_request_Soap_" + _sendTransactionRequest?.getRequest()?.getId()?.getValue() + ".xml"),
                 RequestXml = ZipAndConvertToBase64(GetXml(_sendTransactionRequest), "eattest_request_kmehr_" + _sendTransactionRequest?.getRequest()?.getId()?.getValue() + ".xml")
@@ -223,13 +223,13 @@ namespace EHealthConnector.eAttest.Services
             var requestObjectBuilder = RequestObjectBuilderFactory.getRequestObjectBuilder();
             // Any environment value other than exactly "prd", including a missing property, marks
             // the request as a test.
-            var is_Test_Environment = _config.getProperty("environment") != "prd";
+            var isTestEnvironment = _config.getProperty("environment") != "prd";
 
-            var result = requestObjectBuilder.buildSendAttestationRequest(is_Test_Environment, aInputReference, ssin, now, aMessage);
+            var result = requestObjectBuilder.buildSendAttestationRequest(isTestEnvironment, aInputReference, ssin, now, aMessage);
             _sendTransactionRequest = result.getSendTransactionRequest();
             _sendAttestationRequest = result.getSendAttestationRequest();
             // The test flag is also set directly on the request's common input after building.
-            _sendAttestationRequest.getCommonInput().getRequest().setIsTest(is_Test_Environment);
+            _sendAttestationRequest.getCommonInput().getRequest().setIsTest(isTestEnvironment);
 
             var service = AttestSessionServiceFactory.getAttestService();
 
@@ -323,14 +323,14 @@ namespace EHealthConnector.eAttest.Services
             var builderResponse = ResponseObjectBuilderFactory.getResponseObjectBuilder()?.handleCancelResponseType(_cancelAttestationResponse, _cancelAttestationRequest);
             _cancelTransactionResponse = builderResponse?.getSendTransactionResponse();
             var ack = _cancelTransactionResponse?.getAcknowledge();
-            IEAttestRejection[] eAttestRejection;
+            IEAttestRejection[] eAttestRejections;
             if (ack != null)
             {
-                eAttestRejection = GetRejectionList(ack, EAttestTransactionType.CANCELATION)?.ToArray() ?? new IEAttestRejection[0]; 
+                eAttestRejections = GetRejectionList(ack, EAttestTransactionType.CANCELATION)?.ToArray() ?? new IEAttestRejection[0]; 
             }
             else
             {
-                eAttestRejection = new IEAttestRejection[0];
+                eAttestRejections = new IEAttestRejection[0];
             }
             
             return new EAttestCancelResponse
@@ -339,7 +339,7 @@ namespace EHealthConnector.eAttest.Services
                 InvoicingNumber = GetOntvangstBewijs(_cancelTransactionResponse) ?? aRequest.Invoicingnumber ?? _cancelTransactionResponse?.getResponse()?.getId().getValue() ?? _cancelAttestationResponse?.getId(),
                 ResponseSoapXml = ZipAndConvertToBase64(GetXml(_cancelAttestationResponse), "Response_Attestation" + _cancelAttestationResponse?.getId() + ".xml"),
                 ResponseXml = ZipAndConvertToBase64(GetXml(_cancelTransactionResponse), "Response_" + _cancelTransactionResponse?.getResponse()?.getId().getValue() + ".xml"),
-                RejectionsList = eAttestRejection, 
+                RejectionsList = eAttestRejections, 
                 Lifecycle = GetLifecycle(),
                 RequestSoapXml = ZipAndConvertToBase64(GetXml(_cancelAttestationRequest), "Request_Attestation" + _cancelAttestationRequest?.getId() + ".xml"),
                 RequestXml = ZipAndConvertToBase64(GetXml(_cancelTransactionRequest), "Request_Attestation" + _cancelTransactionRequest?.getRequest()?.getId()?.getValue() + ".xml")
@@ -359,11 +359,11 @@ namespace EHealthConnector.eAttest.Services
             var now = new org.joda.time.DateTime();
 
             var requestObjectBuilder = RequestObjectBuilderFactory.getRequestObjectBuilder();
-            var is_Test_Environment = _config.getProperty("environment") != "prd";
-            var result = requestObjectBuilder.buildCancelAttestationRequest(is_Test_Environment, aInputReference, ssin, now, aMessage);
+            var isTestEnvironment = _config.getProperty("environment") != "prd";
+            var result = requestObjectBuilder.buildCancelAttestationRequest(isTestEnvironment, aInputReference, ssin, now, aMessage);
             _cancelAttestationRequest = result.getCancelAttestationRequest();
             _cancelTransactionRequest = result.getSendTransactionRequest();
-            _cancelAttestationRequest.getCommonInput().getRequest().setIsTest(is_Test_Environment);
+            _cancelAttestationRequest.getCommonInput().getRequest().setIsTest(isTestEnvironment);
 
             // Note from the wiki: For the operation Cancel you don't have to specify the Routing indecator.
             _cancelAttestationRequest.setRouting(null);
@@ -388,7 +388,7 @@ namespace EHealthConnector.eAttest.Services
 
         #endregion
 
-        #region privae methods
+        #region private methods
 
         /// <summary>
         /// Returns an empty string when the source is null or cannot be serialized. Failures are
