@@ -403,8 +403,8 @@ namespace EHealthConnector.Connector {
 			}
 			if (category == TechnicalConnectorExceptionValues.ERROR_GENERAL) {
 				string message = e.getMessage();
-				string error_code = e.getErrorCode();
-				_logger.Log(LogLevel.Error, message + "(" + error_code + ")");
+				string errorCode = e.getErrorCode();
+				_logger.Log(LogLevel.Error, message + "(" + errorCode + ")");
 
 				// A keystore load failure is recognised only by the exact text of the inner
 				// exception's message. If that wording changes, the failure falls through to the
@@ -727,22 +727,21 @@ namespace EHealthConnector.Connector {
 			return !hasValidSession(_SesManager);
 		}
 
-		private DateTime ConvertFromJavaCalendar(java.util.Calendar JavaDate) {
-			return Convert.ToDateTime(JavaDate.getTime());
+		private DateTime ConvertFromJavaCalendar(java.util.Calendar aCalendar) {
+			return Convert.ToDateTime(aCalendar.getTime());
 		}
 
 		private DateTime GetEndTimeFromSaml() {
 			// This reads the token from the connector's singleton session, not from _SesItem. It
 			// relies on that singleton already holding the session that was just created or
 			// loaded.
-			org.joda.time.DateTime result = SAMLHelper.getNotOnOrAfterCondition(Session.getInstance().getSession().getSAMLToken().getAssertion());
-			DateTime d = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			org.joda.time.DateTime notOnOrAfter = SAMLHelper.getNotOnOrAfterCondition(Session.getInstance().getSession().getSAMLToken().getAssertion());
+			DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 			// The SAML expiry is in milliseconds since the Unix epoch; one millisecond is 10,000
 			// ticks, so adding the epoch's ticks gives a .NET time. For example, 1,000 ms becomes
 			// 10,000,000 ticks, one second after 1970-01-01 00:00 UTC. The result has Unspecified
 			// kind, and ToLocalTime treats that as UTC when it converts.
-			var t = new DateTime((result.getMillis() * 10000) + d.Ticks);
-			return t.ToLocalTime();
+			return new DateTime((notOnOrAfter.getMillis() * TimeSpan.TicksPerMillisecond) + epoch.Ticks).ToLocalTime();
 		}
 
 		/// <summary>

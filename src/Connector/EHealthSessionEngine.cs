@@ -103,7 +103,7 @@ Guid("03BB9555-5FA7-4EF0-973D-9F8E89DDEF4C"),
             // 10,000,000 ticks of 100 ns each.
             var ms = cred.getCertificate().getNotAfter().getTime();
             var dt = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            dt = dt.Add(new TimeSpan(ms * 10000L));
+            dt = dt.Add(new TimeSpan(ms * TimeSpan.TicksPerMillisecond));
             // Converted from UTC to the machine's local time; callers comparing with DateTime.Now
             // should use the same kind.
             return dt.ToLocalTime();

@@ -135,7 +135,7 @@ namespace EHealthConnector.Insurability
         }
         #endregion
 
-        #region Private methodes
+        #region Private methods
 
         private DateTime ConvertFromJoda(org.joda.time.DateTime aJodaDate)
         {
@@ -403,7 +403,7 @@ namespace EHealthConnector.Insurability
         }
         #endregion
 
-        #region IEHealthBase Members
+        #region Validation
 
         /// <summary>
         /// Never returns false: null or empty input throws ArgumentException, otherwise the result
