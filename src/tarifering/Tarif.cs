@@ -799,7 +799,7 @@ namespace EHealthConnector.tarifering
                     {
                         if (vItem.getCost() != null)
                         {
-                            _eTarReturn.ETarPrestatieLijst[vIndex].Patientfee = vItem.getCost().getDecimal().floatValue(); ;
+                            _eTarReturn.ETarPrestatieLijst[vIndex].Patientfee = vItem.getCost().getDecimal().floatValue();
                         }
                     }
 
